@@ -1,5 +1,6 @@
 using CalbeTia;
 using CalbeTia.NovelEngine;
+using MasterEx = CalbeTia.NovelEngine.MasterEx;
 using System;
 using UnityEngine;
 using TwitterKit.Unity;

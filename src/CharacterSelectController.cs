@@ -1,8 +1,6 @@
 using CalbeTia;
 using CalbeTia.NovelEngine;
-using CalbeTia.NovelEngine.Base;
 using CalbeTia.NovelEngine.Data;
-using CalbeTia.NovelEngine.Parse;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

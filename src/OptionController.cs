@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CalbeTia;
 using CalbeTia.Input;
-using CalbeTia.Serialize;
 using CalbeTia.Social;
 using CalbeTia.UI;
 using UnityEngine.SceneManagement;
@@ -89,6 +88,10 @@ public class OptionController : ControllerBase<OptionModel, OptionView> {
         // ユーザー名変更
         Find("UserNameChgButton").GetComponent<Button>()
             .onClick.AddListener(OnUserNameChgButton);
+
+        // 購入を復元
+        Find("RestoreButton").GetComponent<Button>()
+            .onClick.AddListener(OnRestoreButtonClick);
 
         // もどるボタン
         Find("BackButton").GetComponent<Button>()
@@ -176,7 +179,7 @@ public class OptionController : ControllerBase<OptionModel, OptionView> {
                         // The default main language is the device language. The secondary language
                         // is English when that is Japanese and Japanese otherwise, so the two
                         // never match: Spanish gives Japanese, Japanese gives English.
-                        OptionModel.keep.mainLang = Application.systemLanguage;
+                        OptionModel.keep.mainLang = CalbeTia.Application.systemLanguage;
                         OptionModel.keep.subLang = OptionModel.keep.mainLang == SystemLanguage.Japanese ?
                         SystemLanguage.English : SystemLanguage.Japanese;
                         // The snapshot in keep now holds the defaults and is pushed to both the

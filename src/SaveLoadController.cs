@@ -5,7 +5,6 @@ using CalbeTia;
 using CalbeTia.NovelEngine;
 using CalbeTia.Input;
 using CalbeTia.UI;
-using CalbeTia.Serialize;
 
 /// <summary>
 /// セーブ・ロードコントローラ

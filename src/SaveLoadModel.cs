@@ -1,7 +1,6 @@
 using CalbeTia;
 using CalbeTia.NovelEngine;
 using CalbeTia.NovelEngine.Data;
-using CalbeTia.Profile;
 using UnityEngine;
 
 public class SaveLoadModel : CalbeTia.ModelBase

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using CalbeTia;
 using CalbeTia.NovelEngine;
-using CalbeTia.Serialize;
 
 /// <summary>
 /// ノベルモードコントローラ

@@ -636,7 +636,7 @@ public class ScenarioMainController : ControllerBase<ScenarioMainModel, Scenario
         
         // A pointer-up within 40 units of the pointer-down counts as a tap and advances the text;
         // longer drags are left to the swipe handler.
-        if (Math.Abs(dist) <= 40)
+        if (System.Math.Abs(dist) <= 40)
         {
             NovelManager.DoNext();
         }

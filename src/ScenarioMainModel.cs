@@ -1,9 +1,7 @@
 using CalbeTia;
-using CalbeTia.Network;
 using CalbeTia.NovelEngine.Data;
 using CalbeTia.NovelEngine.MasterEx;
 using CalbeTia.NovelEngine;
-using CalbeTia.Sound;
 using System.Collections.Generic;
 using System;
 using UnityEngine;

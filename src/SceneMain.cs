@@ -4,8 +4,6 @@ using CalbeTia.Input;
 using CalbeTia.NovelEngine.Data;
 using CalbeTia.NovelEngine;
 using CalbeTia.Text;
-using CalbeTia.Profile;
-using CalbeTia.Sound;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
@@ -31,7 +29,7 @@ public class SceneMain : MonoBehaviour
 
         // When scenes are loaded additively, this scene's listener is turned off, leaving only one
         // AudioListener active.
-        if(SceneManager.sceneCount > 1){
+        if(UnityEngine.SceneManagement.SceneManager.sceneCount > 1){
             var sharedCameraGameObject = CalbeTia.GameObjectUtil.Find(scene.name, "Main Camera");
             if (sharedCameraGameObject != null)
             {
@@ -50,7 +48,7 @@ public class SceneMain : MonoBehaviour
         // シーン名に対応するビュークラス名
         var viewType = Type.GetType(scene.name + "View") ?? Type.GetType("CalbeTia.NullView");
         // シーン名に対応するコントローラークラス名
-        var controllerType = Type.GetType(scene.name + "Controller");
+        var controllerType = Type.GetType(scene.name + "Controller") ?? Type.GetType("CalbeTia." + scene.name + "Controller");
         if (controllerType == null)
         {
             throw new UnityException("undefined controller. " + scene.name + "Controller");

@@ -1,6 +1,5 @@
 using CalbeTia.NovelEngine.Data;
 using CalbeTia.NovelEngine;
-using CalbeTia.Profile;
 using UnityEngine;
 using UnityEngine.Networking;
 using System.Collections.Generic;

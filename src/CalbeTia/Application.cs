@@ -39,5 +39,23 @@ namespace CalbeTia {
         /// <value>The date time.</value>
         static public System.DateTime DateTime { get { return debugDateTime ?? System.DateTime.Now; } }
 
+        /// <summary>
+        /// 実行プラットフォーム
+        /// </summary>
+        static public RuntimePlatform platform { get { return UnityEngine.Application.platform; } }
+
+        /// <summary>
+        /// アプリケーション識別子
+        /// </summary>
+        static public string identifier { get { return UnityEngine.Application.identifier; } }
+
+        /// <summary>
+        /// アプリケーションを終了する
+        /// </summary>
+        static public void Quit()
+        {
+            UnityEngine.Application.Quit();
+        }
+
     }
 }

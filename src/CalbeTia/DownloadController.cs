@@ -5,7 +5,6 @@ namespace CalbeTia
     using Net;
     using UI;
     using NovelEngine;
-    using SceneManager = CalbeTia.SceneManager;
     public class DownloadController : ControllerBase<NullModel, DownloadView>
     {
         const string ID_ERROR = "0006-0001";

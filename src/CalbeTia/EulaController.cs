@@ -3,7 +3,6 @@ using UnityEngine;
 namespace CalbeTia{
     using UI;
     using NovelEngine;
-    using SceneManager = CalbeTia.SceneManager;
 
     public class EulaController : ControllerBase<NullModel, EulaView>
     {

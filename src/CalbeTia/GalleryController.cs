@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 namespace CalbeTia {
     using NovelEngine;
-    using SceneManager = CalbeTia.SceneManager;
     using UI;
     using Input;
 

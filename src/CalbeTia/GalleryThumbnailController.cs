@@ -5,7 +5,6 @@ using UnityEngine.UI;
 namespace CalbeTia {
     
     using Input;
-    using SceneManager = CalbeTia.SceneManager;
 
     public class GalleryThumbnailController : ControllerBase<GalleryThumbnailModel, GalleryThumbnailView>
     {

@@ -3,8 +3,6 @@ using UnityEngine;
 namespace CalbeTia {
     using UI;
     using NovelEngine.Data;
-    using SceneManager = CalbeTia.SceneManager;
-    using UI.ADV;
     public class HelpController : ControllerBase<NullModel, HelpView>
     {
         WebViewObject webViewObject;

@@ -5,8 +5,6 @@ namespace CalbeTia {
     using CalbeTia.UI;
     using NovelEngine;
     using NovelEngine.Data;
-    using SceneManager = CalbeTia.SceneManager;
-    using Localization = CalbeTia.Localization;
     public class HomeController : ControllerBase<HomeModel, HomeView>
     {
         public HomeController() { }
@@ -21,6 +19,7 @@ namespace CalbeTia {
             Find( "ContinueButton" ).GetComponent<UnityEngine.UI.Button>().onClick.AddListener( OnContinueButtonClick );
             Find( "GalleryButton" ).GetComponent<UnityEngine.UI.Button>().onClick.AddListener( OnGalleryButtonClick );
             Find( "PrologueButton" ).GetComponent<UnityEngine.UI.Button>().onClick.AddListener( OnPrologueButtonClick );
+            Find( "HelpButton" ).GetComponent<UnityEngine.UI.Button>().onClick.AddListener( OnHelpButtonClick );
         }
 
         void OnConfigButtonClick()

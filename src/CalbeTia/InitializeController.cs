@@ -42,7 +42,7 @@ namespace CalbeTia {
             Debug.Log("completeEvent::" + p.definition.id);
 
             UserData.@global.AddGoods(p.definition.id);
-            UserDataManager.SaveGlobal(UserData.@global);
+            NovelEngine.UserDataManager.SaveGlobal(UserData.@global);
         }
 
         private void OnPurchaseFailure(Product p, PurchaseFailureReason reason)

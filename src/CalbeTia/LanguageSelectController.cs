@@ -3,8 +3,6 @@ using UnityEngine;
 namespace CalbeTia {
     using NovelEngine;
     using UI;
-    using Localization = CalbeTia.Localization;
-    using SceneManager = CalbeTia.SceneManager;
 
     public class LanguageSelectController : ControllerBase<NullModel, LanguageSelectView>
     {

@@ -5,7 +5,6 @@ namespace CalbeTia {
     using UI;
     
     using NovelEngine;
-    using NovelEngine.ADV;
 
     public class NameController : ControllerBase<ModelBase, NameView>
     {

@@ -3,8 +3,6 @@ using UnityEngine;
 namespace CalbeTia {
     using UI;
     using NovelEngine.Data;
-    using SceneManager = CalbeTia.SceneManager;
-    using UI.ADV;
     public class NoticeController : ControllerBase<NullModel, NoticeView>
     {
         WebViewObject webViewObject;
@@ -16,6 +14,7 @@ namespace CalbeTia {
             Find( "CloseButton" ).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
                 ()=>
                 {
+                    webViewObject.SetVisibility( false );
                     SceneManager.UnloadScene( scene.name, true );
                 }
             );

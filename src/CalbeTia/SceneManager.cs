@@ -91,7 +91,7 @@ namespace CalbeTia
 
         }
 
-		public static void UnloadScene(string sceneName, bool fade = true)
+		public static void UnloadScene(string sceneName, bool fade = true, bool thisObjectDestroy = false)
 		{
 			if (fade)
 			{
@@ -175,7 +175,7 @@ namespace CalbeTia
 		void Update()
 		{
             // Only Android checks the back key; on other platforms KeyUpEvent never fires.
-            if (Application.platform == RuntimePlatform.Android && Input.GetKeyUp(KeyCode.Escape) && KeyUpEvent != null)
+            if (Application.platform == RuntimePlatform.Android && UnityEngine.Input.GetKeyUp(KeyCode.Escape) && KeyUpEvent != null)
 			{
 				KeyUpEvent.Invoke(this, new EventArgs());
 			}

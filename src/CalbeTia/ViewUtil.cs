@@ -112,7 +112,7 @@ namespace CalbeTia
 			string text = Localization.GetText(textId, lang);
 			foreach (GameObject gameObject in gameObjects)
 			{
-				Text textCmp = gameObject.GetComponent<Text>();
+				UnityEngine.UI.Text textCmp = gameObject.GetComponent<UnityEngine.UI.Text>();
 				if (textCmp == null)
 				{
 					throw new System.Exception(string.Format("not found Text component in {0}. textId={1},lang={2}", gameObject.name, textId, lang));

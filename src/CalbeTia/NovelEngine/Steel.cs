@@ -6,7 +6,7 @@ namespace CalbeTia.NovelEngine
 {
     public class SteelImpl : AssetLoader
     {
-
+        public static SteelImpl I { get { return Steel.I; } }
     }
 
     public class Steel : SingletonObject<SteelImpl>

@@ -1,7 +1,6 @@
 using System;
 using CalbeTia;
 using CalbeTia.NovelEngine.Data;
-using CalbeTia.NovelEngine.Parse;
 using CalbeTia.Trasition;
 using UnityEngine;
 using static LayerManager;

@@ -1,0 +1,94 @@
+// Stand-in for UnityEngine's platform classes (the engine is not on this machine): Application
+// (paths, language, reachability, platform from StandIn.Settings; Quit; the log event), Screen,
+// SystemInfo, Time (simulated) and their enums.
+using System;
+using StandIn;
+
+namespace UnityEngine
+{
+    public enum SystemLanguage
+    {
+        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7,
+        Danish = 8, Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15,
+        Greek = 16, Hebrew = 17, Hugarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22,
+        Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29,
+        Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36,
+        Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42,
+        Hungarian = 18
+    }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+    }
+
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
+
+        public static string persistentDataPath { get { return Settings.persistentDataPath; } }
+        public static string dataPath { get { return Settings.dataPath; } }
+        public static string streamingAssetsPath { get { return System.IO.Path.Combine(Settings.dataPath, "StreamingAssets"); } }
+        public static string temporaryCachePath { get { return System.IO.Path.Combine(Settings.persistentDataPath, "cache"); } }
+        public static SystemLanguage systemLanguage { get { return Settings.systemLanguage; } }
+        public static NetworkReachability internetReachability { get { return Settings.internetReachability; } }
+        public static RuntimePlatform platform { get { return Settings.platform; } }
+        public static string identifier { get { return Settings.identifier; } }
+        public static string version { get { return Settings.version; } }
+        public static string productName { get { return Settings.productName; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+        public static int targetFrameRate { get; set; } = 30;
+
+        public static void Quit()
+        {
+            Engine.QuitRequested = true;
+            Engine.RaiseQuit();
+        }
+
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1080;
+        public static int height { get; set; } = 1920;
+        public static bool fullScreen { get; set; } = true;
+        public static int sleepTimeout { get; set; }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+    public static class SystemInfo
+    {
+        public static bool SupportsTextureFormat(TextureFormat format) { return true; }
+        public static string deviceUniqueIdentifier { get { return "standin-device"; } }
+        public static string deviceModel { get { return "StandIn"; } }
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+    }
+
+    public static class Time
+    {
+        public static float deltaTime { get { return World.FrameTime * timeScale; } }
+        public static float unscaledDeltaTime { get { return World.FrameTime; } }
+        public static float time { get { return World.time; } }
+        public static float unscaledTime { get { return World.time; } }
+        public static float realtimeSinceStartup { get { return World.time; } }
+        public static float timeSinceLevelLoad { get { return World.time; } }
+        public static int frameCount { get { return World.frameCount; } }
+        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+    }
+}
