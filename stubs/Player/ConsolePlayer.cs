@@ -26,6 +26,7 @@ namespace StandIn.Player
         const int SwipeSteps = 4;
 
         public readonly PlayerSettings settings = new PlayerSettings();
+        /// <summary>The scene loaded at start; null goes on with the scenes already loaded.</summary>
         public string firstScene = "Initialize";
         public bool quiet;
         public bool withServer;
@@ -34,9 +35,10 @@ namespace StandIn.Player
         float lastActivity;
         AssetServer server;
 
-        public int Run(TextReader input)
+        /// <summary>Plays until the input ends or the game quits; prints to writer (standard output when null).</summary>
+        public int Run(TextReader input, TextWriter writer = null)
         {
-            output = Console.Out;
+            output = writer ?? Console.Out;
             settings.Refresh();
             if (withServer) StartServer();
 
@@ -46,11 +48,11 @@ namespace StandIn.Player
 
             output.WriteLine("player: data=" + Settings.persistentDataPath + " language=" + Settings.systemLanguage +
                              " network=" + Settings.internetReachability + " asset_host=" + settings.values["asset_host"]);
-            SceneManager.LoadScene(firstScene);
+            if (firstScene != null) SceneManager.LoadScene(firstScene);
             Settle();
             if (!Engine.QuitRequested) ScreenPrinter.Print(output);
 
-            bool interactive = !Console.IsInputRedirected;
+            bool interactive = writer == null && !Console.IsInputRedirected;
             while (!Engine.QuitRequested)
             {
                 if (interactive) output.Write("> ");
@@ -71,6 +73,7 @@ namespace StandIn.Player
             }
             if (Engine.QuitRequested) output.WriteLine("player: Application.Quit called");
             server?.Stop();
+            UnityEngine.Application.logMessageReceived -= OnLog;
             output.Flush();
             return 0;
         }

@@ -39,6 +39,10 @@ namespace StandIn
             QuitRequested = false;
             Errors.Clear();
             UnityEngine.Random.InitState(0);
+            Store.Reset();
+            FacebookLogin.Reset();
+            TwitterLogin.Reset();
+            CognitoSync.Reset();
         }
 
         /// <summary>Loads a scene (Single) and runs the frame that makes it.</summary>

@@ -506,7 +506,8 @@ namespace StandIn
             scenes.Add(s);
             lastLoaded = s;
             if (mode == LoadSceneMode.Single || activeScene == null) activeScene = s;
-            var main = new GameObject("MainScript", true) { sceneAuthored = true };
+            // CharacterIntro is driven by its timeline, not by SceneMain, so its root is not "MainScript".
+            var main = new GameObject(name == "CharacterIntro" ? "Timeline" : "MainScript", true) { sceneAuthored = true };
             AddRoot(main, s);
             if (name == "CharacterIntro")
             {

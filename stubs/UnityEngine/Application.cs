@@ -38,7 +38,8 @@ namespace UnityEngine
             logMessageReceived?.Invoke(condition, stackTrace, type);
         }
 
-        public static string persistentDataPath { get { return Settings.persistentDataPath; } }
+        // The device's data folder is always there: it is made on first use.
+        public static string persistentDataPath { get { return System.IO.Directory.CreateDirectory(Settings.persistentDataPath).FullName; } }
         public static string dataPath { get { return Settings.dataPath; } }
         public static string streamingAssetsPath { get { return System.IO.Path.Combine(Settings.dataPath, "StreamingAssets"); } }
         public static string temporaryCachePath { get { return System.IO.Path.Combine(Settings.persistentDataPath, "cache"); } }
