@@ -43,6 +43,7 @@ namespace StandIn.Player
             if (withServer) StartServer();
 
             UnityEngine.Application.logMessageReceived += OnLog;
+            CalbeTia.SceneManager.KeyUpEvent += OnKeyUp;
             SceneManager.sceneLoaded += (scene, mode) => { lastActivity = Engine.time; output.WriteLine("-- scene loaded: " + scene.name); };
             SceneManager.sceneUnloaded += scene => { lastActivity = Engine.time; output.WriteLine("-- scene unloaded: " + scene.name); };
 
@@ -58,8 +59,8 @@ namespace StandIn.Player
                 if (interactive) output.Write("> ");
                 var line = input.ReadLine();
                 if (line == null) break;
-                line = line.Trim();
-                if (line.Length == 0 || line.StartsWith("#")) continue;
+                line = line.TrimStart();
+                if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
                 if (!interactive) output.WriteLine("> " + line);
                 if (settings.Refresh())
                     output.WriteLine("player: settings read: network=" + Settings.internetReachability + " language=" + Settings.systemLanguage);
@@ -74,6 +75,7 @@ namespace StandIn.Player
             if (Engine.QuitRequested) output.WriteLine("player: Application.Quit called");
             server?.Stop();
             UnityEngine.Application.logMessageReceived -= OnLog;
+            CalbeTia.SceneManager.KeyUpEvent -= OnKeyUp;
             output.Flush();
             return 0;
         }
@@ -102,6 +104,12 @@ namespace StandIn.Player
             if (type == LogType.Exception && !string.IsNullOrEmpty(stackTrace))
                 foreach (var l in stackTrace.Split('\n').Select(s => s.Trim()).Where(s => s.Length > 0).Take(12))
                     output.WriteLine("    " + l);
+        }
+
+        void OnKeyUp(object sender, EventArgs e)
+        {
+            lastActivity = Engine.time;
+            output.WriteLine("-- back key: SceneManager.KeyUpEvent raised");
         }
 
         /// <summary>One frame; an exception that escapes it is printed as Unity logs it, and play goes on.</summary>
@@ -180,6 +188,8 @@ namespace StandIn.Player
                         && float.TryParse(parts[3], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
                         pos = new Vector2(x, y);
                     Engine.PointerDownUp(obj, pos);
+                    // A tap effect lasts about a second: the screen while it plays.
+                    if (SceneNames() + ScreenPrinter.Snapshot() != screenBefore) ScreenPrinter.Print(output);
                     Settle();
                     break;
                 }
@@ -204,9 +214,9 @@ namespace StandIn.Player
                     if (obj == null) return true;
                     var field = Own<InputField>(obj);
                     if (field == null) { Error(parts[1] + " is no input field"); return true; }
-                    // The text is the rest of the line after the name (inner spaces kept).
-                    var rest = line.Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                    var text = rest.Length > 2 ? rest[2].Trim() : "";
+                    // The text is the rest of the line after the name and one space (its spaces kept).
+                    var afterName = line.IndexOf(parts[1], parts[0].Length, StringComparison.Ordinal) + parts[1].Length;
+                    var text = afterName < line.Length ? line.Substring(afterName + 1) : "";
                     field.ActivateInputField();
                     field.text = text;
                     field.DeactivateInputField();

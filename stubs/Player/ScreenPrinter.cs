@@ -1,6 +1,6 @@
 // Part of the console player (the host's part, standing in for the Unity player's screen): prints
 // what the screen shows, one line an active object that shows something (text, sprite, button,
-// input, slider, toggle, dropdown, web view, the dialog), indented below the nearest shown parent;
+// input, slider, toggle, dropdown, web view, playing audio and particles, the dialog), indented below the nearest shown parent;
 // and finds an active object by name for the commands (latest scene first).
 using System.Collections.Generic;
 using System.Globalization;
@@ -84,6 +84,15 @@ namespace StandIn.Player
                     sb.Append(" dropdown=" + dd.value + (dd.value < dd.options.Count ? " \"" + Escape(dd.options[dd.value].text) + "\"" : "") +
                               " of " + dd.options.Count);
                 }
+                else if (c is AudioSource)
+                {
+                    var source = (AudioSource)c;
+                    if (source.isPlaying && source.clip != null) sb.Append(" playing=" + source.clip.name + (source.loop ? " (loop)" : "") + " volume=" + source.volume.ToString("0.##", CultureInfo.InvariantCulture));
+                }
+                else if (c is ParticleSystem)
+                {
+                    if (((ParticleSystem)c).isPlaying) sb.Append(" particles playing at " + obj.transform.localPosition);
+                }
                 else if (c is WebViewObject)
                 {
                     var wv = (WebViewObject)c;
@@ -92,6 +101,9 @@ namespace StandIn.Player
                 else if (c is EventTrigger && obj.GetComponents<Button>().Length == 0 &&
                          ((EventTrigger)c).triggers.Any(e => e.eventID == EventTriggerType.PointerClick))
                     sb.Append(" [clickable]");
+                else if (c is EventTrigger && obj.GetComponents<Button>().Length == 0 &&
+                         ((EventTrigger)c).triggers.Any(e => e.eventID == EventTriggerType.PointerDown || e.eventID == EventTriggerType.PointerUp))
+                    sb.Append(" [tappable]");
             }
             return sb.ToString();
         }

@@ -1,3 +1,4 @@
+// Stand-in of the analytics service (the service is not on this machine): custom events are only logged.
 using CalbeTia.Object;
 using UnityEngine;
 

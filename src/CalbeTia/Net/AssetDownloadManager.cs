@@ -120,6 +120,7 @@ namespace CalbeTia.Net
                     File.WriteAllBytes(file, request.downloadHandler.data);
                 }
                 onProgress((float)(i + 1) / targets.Count);
+                Debug.Log("AssetDownloadManager : " + targets[i].name + " (" + (i + 1) + "/" + targets.Count + ")");
             }
             if (targets.Count == 0)
             {

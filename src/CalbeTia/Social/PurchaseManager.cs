@@ -146,7 +146,7 @@ namespace CalbeTia.Social
             // receipt invalid, and any other exception from Validate escapes this method.
             bool validPurchase = true; // Presume valid for platforms with no R.V.
 
-            var validator = new CrossPlatformValidator(GooglePlayTangle.Data(), AppleTangle.Data(), UnityEngine.Application.identifier);
+            var validator = new CrossPlatformValidator(GooglePlayTangle.Data(), AppleTangle.Data(), Application.identifier);
             try
             {
                 // On Google Play, result will have a single product enabled.
@@ -328,9 +328,9 @@ namespace CalbeTia.Social
         public void RestorePurchases(RestoreEvent restore)
         {
             // 対象のプラットフォームからメソッドが呼ばれていない場合は処理しない
-            if (UnityEngine.Application.platform != RuntimePlatform.IPhonePlayer && UnityEngine.Application.platform != RuntimePlatform.OSXPlayer)
+            if (Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.OSXPlayer)
             {
-                Debug.LogError("RestorePurchases FAIL. Not supported on this platform. Current=" + UnityEngine.Application.platform);
+                Debug.LogError("RestorePurchases FAIL. Not supported on this platform. Current=" + Application.platform);
                 restore(false);
                 return;
             }

@@ -45,6 +45,17 @@ namespace CalbeTia.NovelEngine.Command
         }
 
         /// <summary>
+        /// 表示済みのテキストはキャンセルで完了しないので、その完了で下ろすはずの行の調整フラグ
+        /// （言語切替、オプションから戻った時）をここで下ろす。
+        /// </summary>
+        public override bool CommandCancel(bool force = false)
+        {
+            ScenarioMainModel.unCurrentLineFlg = false;
+            ScenarioMainModel.unloadFlg = false;
+            return base.CommandCancel(force);
+        }
+
+        /// <summary>
         /// ページの行と話者を更新し、既読にする。
         /// </summary>
         private void UpdatePage()
@@ -53,7 +64,11 @@ namespace CalbeTia.NovelEngine.Command
             {
                 context.messageList.Clear();
             }
-            context.messageList.Add(commandLine);
+            // 復元（スキップ）や巻き戻しで表示済みの行は足さない
+            if (!context.messageList.Contains(commandLine))
+            {
+                context.messageList.Add(commandLine);
+            }
             context.namePlate = parameters[1];
             context.AddReadLine(commandLine);
         }
