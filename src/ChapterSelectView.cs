@@ -3,7 +3,6 @@ using CalbeTia.Input;
 using CalbeTia.NovelEngine;
 using CalbeTia.NovelEngine.MasterEx;
 using CalbeTia.UI;
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -165,16 +164,15 @@ public class ChapterSelectView : ViewBase
 		int status = ChapterSelectModel.getScenarioStatus(scenarioId);
 		var lang = UserData.global.mainLanguage;
 
+		isSwipe = false;
 		if (status == ChapterSelectModel.STATUS_PURCHASE)
 		{
-			isSwipe = false;
 			ShareDialogModel.purchaseId = Story.Get(ChapterSelectModel.charId, ChapterSelectModel.storyId, scenarioId).openItems[0];
 			ShareDialogModel.mode = ShareDialogModel.MODE_PURCHASE;
 			SceneManager.LoadScene("ShareDialog", false, LoadSceneMode.Additive);
 			return;
 		}
 
-		isSwipe = false;
 		Dialog dialog = new Dialog();
 		if (status == ChapterSelectModel.STATUS_CLOSE)
 		{

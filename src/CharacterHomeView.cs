@@ -52,23 +52,14 @@ public class CharacterHomeView : CalbeTia.ViewBase
         profileObj = new GameObject("ProfileWindow", typeof(RectTransform), typeof(Image));
         profileObj.GetComponent<Image>().sprite = AssetBundleManager.LoadAsset<Sprite>("ui/characterhome", "ProfileWindow");
 
-        CreateText("ProfileName", HomeModel.GetNameText(CharacterHomeModel.charId, lang));
-        CreateText("ProfileText", Localization.GetText(string.Format(ID_PROFILE, CharacterHomeModel.charId), lang));
+        CreateText(profileObj, "ProfileName", HomeModel.GetNameText(CharacterHomeModel.charId, lang));
+        CreateText(profileObj, "ProfileText", Localization.GetText(string.Format(ID_PROFILE, CharacterHomeModel.charId), lang));
 
-        var close = new GameObject("ProfileCloseButton", typeof(RectTransform), typeof(Image), typeof(Button));
-        close.transform.SetParent(profileObj.transform, false);
-        close.GetComponent<Image>().sprite = AssetBundleManager.LoadAsset<Sprite>("ui/characterhome", "ProfileCloseButton");
-        close.GetComponent<Button>().onClick.AddListener(() =>
+        var close = CreateButton(profileObj, "ProfileCloseButton", () =>
         {
             Destroy(profileObj);
             profileObj = null;
         });
-    }
-
-    private void CreateText(string name, string text)
-    {
-        var obj = new GameObject(name, typeof(RectTransform), typeof(Text));
-        obj.transform.SetParent(profileObj.transform, false);
-        obj.GetComponent<Text>().text = text;
+        close.GetComponent<Image>().sprite = AssetBundleManager.LoadAsset<Sprite>("ui/characterhome", "ProfileCloseButton");
     }
 }

@@ -43,14 +43,7 @@ public class GalleryThumbnailView : CalbeTia.ViewBase {
     /// </summary>
     public void moveObject(SlideDirection direction)
     {
-        if (direction == SlideDirection.Left && index < steelIds.Count - 1)
-        {
-            index++;
-        }
-        else if (direction == SlideDirection.Right && index > 0)
-        {
-            index--;
-        }
+        index = MovePage(index, steelIds.Count - 1, direction);
         ShowSteel();
     }
 

@@ -70,15 +70,7 @@ public class GalleryView : CalbeTia.ViewBase {
     /// </summary>
     public void moveObject(SlideDirection direction)
     {
-        int last = (thumbKeys.Count - 1) / PAGE_THUMBNAIL;
-        if (direction == SlideDirection.Left && GalleryModel.pageId < last)
-        {
-            GalleryModel.pageId++;
-        }
-        else if (direction == SlideDirection.Right && GalleryModel.pageId > 0)
-        {
-            GalleryModel.pageId--;
-        }
+        GalleryModel.pageId = MovePage(GalleryModel.pageId, (thumbKeys.Count - 1) / PAGE_THUMBNAIL, direction);
         ShowPage();
     }
 

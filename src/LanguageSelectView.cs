@@ -58,9 +58,6 @@ public class LanguageSelectView : CalbeTia.ViewBase {
     private void Select(SystemLanguage language)
     {
         selected = language;
-        foreach (KeyValuePair<string, SystemLanguage> data in buttons)
-        {
-            Find(data.Key).GetComponent<Button>().interactable = data.Value != language;
-        }
+        SelectButton(buttons, language);
     }
 }

@@ -15,7 +15,6 @@ public class LayerManager : SingletonMonoBehaviour<LayerManager>
     public class LayerInfo
     {
         public GameObject gameObject;
-        public LayerItem item;
 
         /// <summary>
         /// 表示コマンド行（タブ区切り）
@@ -109,7 +108,6 @@ public class LayerManager : SingletonMonoBehaviour<LayerManager>
             UnityEngine.Object.Destroy(info.gameObject);
         }
         info.gameObject = obj;
-        info.item = item;
         obj.transform.SetParent(GetCanvas(layer).transform, false);
     }
 

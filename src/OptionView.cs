@@ -60,11 +60,7 @@ public class OptionView : CalbeTia.ViewBase {
     /// <param name="language">選択中の言語</param>
     public void ChangeButtonStatus(int group, SystemLanguage language)
     {
-        var buttons = group == 1 ? mainButtons : subButtons;
-        foreach (KeyValuePair<string, SystemLanguage> data in buttons)
-        {
-            Find(data.Key).GetComponent<Button>().interactable = data.Value != language;
-        }
+        SelectButton(group == 1 ? mainButtons : subButtons, language);
     }
 
     /// <summary>

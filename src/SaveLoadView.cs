@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using CalbeTia;
 using CalbeTia.Input;
 using CalbeTia.NovelEngine;
-using CalbeTia.NovelEngine.Data;
 using CalbeTia.NovelEngine.MasterEx;
 using CalbeTia.UI;
 
@@ -63,15 +62,7 @@ public class SaveLoadView : CalbeTia.ViewBase {
     /// </summary>
     public void moveObject(SlideDirection direction)
     {
-        int last = (SaveLoadModel.MAX_POINT - 1) / PAGE_SLOT;
-        if (direction == SlideDirection.Left && page < last)
-        {
-            page++;
-        }
-        else if (direction == SlideDirection.Right && page > 0)
-        {
-            page--;
-        }
+        page = MovePage(page, (SaveLoadModel.MAX_POINT - 1) / PAGE_SLOT, direction);
         ShowPage();
     }
 

@@ -85,10 +85,7 @@ public class ScenarioMainView : CalbeTia.ViewBase {
     public void HideUI()
     {
         CloseMenu();
-        foreach (var name in uiButtons)
-        {
-            Find(name).GetComponent<Button>().interactable = false;
-        }
+        SetUIInteractable(false);
     }
 
     /// <summary>
@@ -96,9 +93,14 @@ public class ScenarioMainView : CalbeTia.ViewBase {
     /// </summary>
     public void ShowUI()
     {
+        SetUIInteractable(true);
+    }
+
+    private void SetUIInteractable(bool interactable)
+    {
         foreach (var name in uiButtons)
         {
-            Find(name).GetComponent<Button>().interactable = true;
+            Find(name).GetComponent<Button>().interactable = interactable;
         }
     }
 

@@ -8,15 +8,6 @@ using Xunit;
 public class BuildTests
 {
     [Fact]
-    public void StartReachesTitle()
-    {
-        TestWorld.Fresh();
-        var output = TestWorld.Play("");
-        Assert.Contains("-- scene loaded: Title", output);
-        Assert.Contains("StartButton", output);
-    }
-
-    [Fact]
     public void SaveOfGlobalAndSlotReadsBackFromEncryptedFiles()
     {
         TestWorld.Fresh();

@@ -9,6 +9,9 @@ public class CharacterFaceTests
 {
     static Transform Image() { var o = GameObject.Find("CharacterImage"); return o == null ? null : o.transform; }
 
+    /// <summary>The character image's scale and height.</summary>
+    static float[] Size() { return new[] { Image().localScale.x, Image().localPosition.y }; }
+
     [Fact]
     public void ViewerRedrawsResizesResetsAndGoesBack()
     {
@@ -18,13 +21,13 @@ public class CharacterFaceTests
         Assert.Contains("CharacterParts: input=\"2-7-1-0-0\"", o);
         Assert.Contains("Eye: sprite=0002-2-07", o);
         Assert.Contains("Cheek: sprite=0002-4-01", o);
-        Assert.Equal(new[] { 0.9f, -150f }, new[] { Image().localScale.x, Image().localPosition.y }, new Near());
+        Assert.Equal(new[] { 0.9f, -150f }, Size(), new Near());
         TestWorld.Play("click SizePlus\nclick SizePlus\n", null);
-        Assert.Equal(new[] { 1f, -180f }, new[] { Image().localScale.x, Image().localPosition.y }, new Near());
+        Assert.Equal(new[] { 1f, -180f }, Size(), new Near());
         TestWorld.Play("click SizeMinus\nclick SizeReset\n", null);
         Assert.Null(Image());
         TestWorld.Play("click SizePlus\nselect CharacterList 1\n", null);
-        Assert.Equal(new[] { 1f, -180f }, new[] { Image().localScale.x, Image().localPosition.y }, new Near());
+        Assert.Equal(new[] { 1f, -180f }, Size(), new Near());
         Assert.Contains("scene loaded: ScenarioMain", TestWorld.Play("click BackButton\n", null));
     }
 

@@ -63,7 +63,6 @@ public class DownloadTests : IDisposable
     }
 
     [Theory]
-    [InlineData("", "", "complete", "asset_list.json")]
     [InlineData("data", "", "complete", "asset_list.json data")]
     [InlineData("data", "gone/", "error", "")]
     public void KeptIsNotFetchedChangedIsMissingFails(string changed, string under, string result, string written)

@@ -35,6 +35,16 @@ public class NovelEngineTests
 
     static string Shown() { return NovelManager.MessageBox.text.Replace("\n", ""); }
 
+    /// <summary>The prologue started, its branch answered with choice, and the line set to line.</summary>
+    static Context PrologueAt(int line, int choice)
+    {
+        Start(0, 1, 0, "wait 5\n");
+        var ctx = NovelManager.Context;
+        ctx.Story.SetBranchResult("00_01_001_1", choice, true);
+        ctx.currentLine = line;
+        return ctx;
+    }
+
     static void InOrder(string o, params string[] parts)
     {
         var at = 0;
@@ -109,10 +119,7 @@ public class NovelEngineTests
     [InlineData(34, 2, 38)]
     public void JumpSetsItsTargetLine(int line, int choice, int target)
     {
-        Start(0, 1, 0, "wait 5\n");
-        var ctx = NovelManager.Context;
-        ctx.Story.SetBranchResult("00_01_001_1", choice, true);
-        ctx.currentLine = line;
+        var ctx = PrologueAt(line, choice);
         var row = ctx.scriptData[line];
         CommandFactory.Create(ctx, row[0], row, null).Execute(CalbeTia.NovelEngine.PlayMode.NORMAL);
         Assert.Equal(target, ctx.currentLine);
@@ -126,11 +133,7 @@ public class NovelEngineTests
     [InlineData(56, 1, -1)]
     public void NextTextCommandFollowsJumps(int from, int choice, int next)
     {
-        Start(0, 1, 0, "wait 5\n");
-        var ctx = NovelManager.Context;
-        ctx.Story.SetBranchResult("00_01_001_1", choice, true);
-        ctx.currentLine = from;
-        Assert.Equal(next, TextUtil.GetNextTextCommand(ctx));
+        Assert.Equal(next, TextUtil.GetNextTextCommand(PrologueAt(from, choice)));
     }
 
     [Theory]

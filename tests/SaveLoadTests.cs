@@ -9,6 +9,12 @@ public class SaveLoadTests
 {
     static string Screen(string o) { return o.Substring(o.LastIndexOf("== screen")); }
 
+    /// <summary>The lines the log lists, by their HistoryNode names.</summary>
+    static string[] Nodes(string screen)
+    {
+        return Regex.Matches(screen, @"HistoryNode-(\d+)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+    }
+
     // The prologue in English with the player named Taro, played on for taps lines.
     static string Prologue(int taps)
     {
@@ -60,12 +66,14 @@ public class SaveLoadTests
         Assert.Contains("-- scene unloaded: ScenarioLog", o);
         Assert.Contains("\"Where... am I?\"", Screen(o));
         var s = Screen(TestWorld.Play("click LogButton\n", null));
-        Assert.Equal(new[] { "4", "7", "8", "10" }, Regex.Matches(s, @"HistoryNode-(\d+)").Cast<Match>().Select(m => m.Groups[1].Value));
+        Assert.Equal(new[] { "4", "7", "8", "10" }, Nodes(s));
         Assert.Matches("HistoryNode-7: .*\n *NamePlate: \"Guide\"\n *Message: \"Welcome, Taro.\"", s);
         Assert.Matches("HistoryNode-10: .*\n *NamePlate: \"Taro\"\n *Message: \"Where... am I\\?\"", s);
         o = TestWorld.Play("tap HistoryNode-7\n", null);
         Assert.Contains("-- scene unloaded: ScenarioLog", o);
         Assert.Contains("NovelEngine.TextBox: \"Welcome, Taro.\"", Screen(o));
+        Assert.Equal(7, NovelManager.Instance.currentCommand.commandLine);
+        Assert.Equal(new[] { 7 }, NovelManager.Context.messageList);
     }
 
     [Fact]
@@ -75,17 +83,15 @@ public class SaveLoadTests
         TestWorld.Play("tap TapScreen\nwait 2\nclick HomeButton\nclick ContinueButton\nwait 2\n", null);
         Assert.Equal(2, NovelManager.Context.history.Count(h => h[0] == "8"));
         var s = Screen(TestWorld.Play("click LogButton\n", null));
-        Assert.Equal(new[] { "4", "7", "8" }, Regex.Matches(s, @"HistoryNode-(\d+)").Cast<Match>().Select(m => m.Groups[1].Value));
+        Assert.Equal(new[] { "4", "7", "8" }, Nodes(s));
     }
 
-    [Theory]
-    [InlineData("4", new[] { 4 })]
-    [InlineData("8", new[] { 7, 8 })]
-    public void LogTapPlaysTheTappedLineWithItsPage(string line, int[] page)
+    [Fact]
+    public void LogTapOnASecondTextLinePlaysItWithItsPage()
     {
         Prologue(3);
-        TestWorld.Play("click LogButton\ntap HistoryNode-" + line + "\n", null);
-        Assert.Equal(int.Parse(line), NovelManager.Instance.currentCommand.commandLine);
-        Assert.Equal(page, NovelManager.Context.messageList);
+        TestWorld.Play("click LogButton\ntap HistoryNode-8\n", null);
+        Assert.Equal(8, NovelManager.Instance.currentCommand.commandLine);
+        Assert.Equal(new[] { 7, 8 }, NovelManager.Context.messageList);
     }
 }

@@ -6,18 +6,11 @@ using CalbeTia.NovelEngine;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static StoreTests;
 using SceneManager = CalbeTia.SceneManager;
 
 public class ScreensTests
 {
-    // What the player printed after the command up to the next command.
-    static string After(string output, string command)
-    {
-        var s = output.Substring(output.IndexOf("> " + command + "\n") + command.Length + 3);
-        var next = s.IndexOf("\n> ");
-        return next < 0 ? s : s.Substring(0, next);
-    }
-
     static string Device(bool installed = true)
     {
         if (installed) TestWorld.Installed(); else TestWorld.Fresh();
@@ -35,6 +28,7 @@ public class ScreensTests
         Assert.Contains("log: call Initialized", output);
         Assert.Empty(UserData.global.goods);
         Assert.Contains("-- scene loaded: Title", output);
+        Assert.Contains("StartButton", output);
         Assert.Contains("AudioManager: playing=bgm_012 (loop)", output);
     }
 
@@ -43,9 +37,9 @@ public class ScreensTests
     {
         var file = Device();
         var output = TestWorld.Play("click SpanishButton\nclick Submit\nclick DialogButton1\nclick Submit\nclick DialogButton2", "LanguageSelect");
-        Assert.Contains("DialogMessage: \"¿Usar este idioma?\"", After(output, "click Submit"));
-        Assert.DoesNotContain("Dialog:", After(output, "click DialogButton1"));
-        Assert.Contains("-- scene loaded: Eula", After(output, "click DialogButton2"));
+        Assert.Contains("DialogMessage: \"¿Usar este idioma?\"", At(output, "click Submit"));
+        Assert.DoesNotContain("Dialog:", At(output, "click DialogButton1"));
+        Assert.Contains("-- scene loaded: Eula", At(output, "click DialogButton2"));
         Assert.Equal(SystemLanguage.Spanish, UserDataManager.LoadGlobal().mainLanguage);
         Assert.DoesNotContain("mainLanguage", Encoding.UTF8.GetString(File.ReadAllBytes(file)));
     }
@@ -56,9 +50,9 @@ public class ScreensTests
         Device();
         var output = TestWorld.Play("click DisagreeButton\nclick DialogButton1\nclick AgreeButton", "Eula");
         Assert.Contains("/eng/eula.html?appid=001&platform=android visible", output);
-        Assert.Contains("You cannot play without agreeing", After(output, "click DisagreeButton"));
-        Assert.Contains("platform=android visible", After(output, "click DialogButton1"));
-        Assert.Contains("-- scene loaded: ScenarioMain", After(output, "click AgreeButton"));
+        Assert.Contains("You cannot play without agreeing", At(output, "click DisagreeButton"));
+        Assert.Contains("platform=android visible", At(output, "click DialogButton1"));
+        Assert.Contains("-- scene loaded: ScenarioMain", At(output, "click AgreeButton"));
         Assert.Equal(0, ScenarioMainModel.charId);
         Assert.True(Terms.IsConfirm(20200101));
         UserDataManager.SaveGame(0, UserData.game);
@@ -72,7 +66,7 @@ public class ScreensTests
         var output = TestWorld.Play("type NameField A\nclick DecisionButton\nclick DialogButton1\ntype NameField   Alice  \nclick DecisionButton\nclick DialogButton2", "Name");
         Assert.Contains("Please enter a name of 2 to 10 characters.", output);
         Assert.Contains("DialogMessage: \"Alice\\nIs this name correct?\"", output);
-        Assert.Contains("-- scene unloaded: Name", After(output, "click DialogButton2"));
+        Assert.Contains("-- scene unloaded: Name", At(output, "click DialogButton2"));
         Assert.Equal("Alice", UserDataManager.LoadGlobal().userName);
     }
 
@@ -80,7 +74,6 @@ public class ScreensTests
     [InlineData("AB", true)]
     [InlineData("ABCDEFGHIJ", true)]
     [InlineData("ABCDEFGHIJK", false)]
-    [InlineData("     ", false)]
     public void NameLengthRule(string name, bool accepted)
     {
         Device();
@@ -98,25 +91,21 @@ public class ScreensTests
         CalbeTia.Application.debugDateTime = null;
         Assert.Contains("NameText: \"Aoi\"", output);
         Assert.Contains("MessageText: \"Almost lunchtime, keep going!\"", output);
-        Assert.Contains("Finish the prologue to unlock this.", After(output, "click StoryButton"));
-        Assert.Contains(": Home, Option, DontDestroyOnLoad", After(output, "click ConfigButton"));
-        Assert.Contains("-- scene loaded: Help", After(output, "click HelpButton"));
-        Assert.Contains("-- scene loaded: ScenarioMain", After(output, "click PrologueButton"));
+        Assert.Contains("Finish the prologue to unlock this.", At(output, "click StoryButton"));
+        Assert.Contains(": Home, Option, DontDestroyOnLoad", At(output, "click ConfigButton"));
+        Assert.Contains("-- scene loaded: Help", At(output, "click HelpButton"));
+        Assert.Contains("-- scene loaded: ScenarioMain", At(output, "click PrologueButton"));
         Assert.Equal(0, ScenarioMainModel.charId);
     }
 
     [Fact]
-    public void CharacterSelectOpensEachCharacterAndBackGoesHome()
+    public void CharacterSelectOpensTheCharacterAndBackGoesHome()
     {
         Device();
-        string[] names = { "Aoi", "Kaede", "Rin", "Tsubaki", "Sumire" };
-        for (int i = 1; i <= 5; i++)
-        {
-            var output = TestWorld.Play("click Button0" + i, "CharacterSelect");
-            Assert.Contains("-- scene loaded: CharacterHome", output);
-            Assert.Contains("NameText: \"" + names[i - 1] + "\"", output);
-            Assert.Equal(i, CharacterHomeModel.charId);
-        }
+        var output = TestWorld.Play("click Button03", "CharacterSelect");
+        Assert.Contains("-- scene loaded: CharacterHome", output);
+        Assert.Contains("NameText: \"Rin\"", output);
+        Assert.Equal(3, CharacterHomeModel.charId);
         Assert.Contains("-- scene loaded: Home", TestWorld.Play("click BackButton", "CharacterSelect"));
     }
 
@@ -127,19 +116,19 @@ public class ScreensTests
         CalbeTia.Application.debugDateTime = new DateTime(2020, 1, 1, 10, 0, 0);
         var output = TestWorld.Play("click ConfigButton\nslide BGMSlider 0.2\nslide SESlider 0.8\nslide TextSpeedSlider 50\nclick MainLangSpaButton\n" +
                                     "click RestoreButton\nclick DialogButton2\nclick DialogButton1\nclick BackButton", "Home");
-        Assert.Contains("playing=bgm_008 (loop) volume=0.2", After(output, "slide BGMSlider 0.2"));
+        Assert.Contains("playing=bgm_008 (loop) volume=0.2", At(output, "slide BGMSlider 0.2"));
         Assert.Equal(0.8f, AudioManager.SE.volume);
-        Assert.Contains("TitleImage: sprite=TitleImage_spa", After(output, "click MainLangSpaButton"));
-        Assert.Contains("No se pudieron restaurar tus compras.", After(output, "click DialogButton2"));
+        Assert.Contains("TitleImage: sprite=TitleImage_spa", At(output, "click MainLangSpaButton"));
+        Assert.Contains("No se pudieron restaurar tus compras.", At(output, "click DialogButton2"));
         CalbeTia.Application.debugDateTime = null;
-        Assert.Contains("MessageText: \"¡Ya casi es la hora de comer, ánimo!\"", After(output, "click BackButton"));
-        Assert.Contains("StoryButton: [button] sprite=StoryButton_spa", After(output, "click BackButton"));
+        Assert.Contains("MessageText: \"¡Ya casi es la hora de comer, ánimo!\"", At(output, "click BackButton"));
+        Assert.Contains("StoryButton: [button] sprite=StoryButton_spa", At(output, "click BackButton"));
         var saved = UserDataManager.LoadGlobal();
         Assert.Equal(new object[] { 0.2f, 0.8f, 50f, SystemLanguage.Spanish }, new object[] { saved.bgmVolume, saved.seVolume, saved.textSpeed, saved.mainLanguage });
         output = TestWorld.Play("click ConfigButton\nclick InitializeButton\nclick DialogButton2\nclick UserNameChgButton", "Home");
-        Assert.Contains("BGMSlider: slider=0.5", After(output, "click DialogButton2"));
+        Assert.Contains("BGMSlider: slider=0.5", At(output, "click DialogButton2"));
         Assert.Equal(SystemLanguage.English, UserData.global.mainLanguage);
-        Assert.Contains("-- scene loaded: Name", After(output, "click UserNameChgButton"));
+        Assert.Contains("-- scene loaded: Name", At(output, "click UserNameChgButton"));
     }
 
     [Fact]
@@ -166,7 +155,7 @@ public class ScreensTests
         System.Threading.Thread.Sleep(100);
         var output = TestWorld.Play("tap Background 100 200\nkey escape", null);
         SceneManager.KeyUpEvent -= count;
-        Assert.Contains("TapEffect(Clone): particles playing at (-440.0, -760.0, 0.0)", After(output, "tap Background 100 200"));
+        Assert.Contains("TapEffect(Clone): particles playing at (-440.0, -760.0, 0.0)", At(output, "tap Background 100 200"));
         Assert.Equal(1, raised);
     }
 

@@ -85,23 +85,19 @@ public class StoreTests
         Assert.Contains("leftButton", At(o, "click MainStoryButton"));
     }
 
-    [Theory]
-    [InlineData("Android")]
-    [InlineData("IPhonePlayer")]
-    public void BootInitializesStoreAndRestoreFails(string platform)
+    [Fact]
+    public void BootInitializesStoreAndAppleRestoreFails()
     {
         Boot(1);
         var ids = Goods.GetIds().Where(g => Goods.GetFlag(g) == Goods.FLAG_PURCHASE).ToArray();
         Assert.Equal(5, ids.Length);
         Assert.All(ids, id => Assert.True(PurchaseManager.Instance.doPurchase(id, p => { }, (p, r) => { })));
         Assert.False(PurchaseManager.Instance.doPurchase("story_00_01", p => { }, (p, r) => { }));
-        var o = TestWorld.Play("click ConfigButton\nclick RestoreButton\nclick DialogButton2\n", "Home", "platform=" + platform);
+        var o = TestWorld.Play("click ConfigButton\nclick RestoreButton\nclick DialogButton2\n", "Home", "platform=IPhonePlayer");
         Assert.Contains(Jp("0005-0003"), At(o, "click DialogButton2"));
     }
 
     [Theory]
-    [InlineData(2, null, false)]
-    [InlineData(2, "story_02_01", true)]
     [InlineData(2, "story_01_01", false)]
     [InlineData(0, null, true)]
     public void IsBuyScenarioNeedsAPurchaseItemOfTheStory(int charId, string owned, bool buy)

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using CalbeTia.Input;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace CalbeTia
 {
@@ -92,6 +96,58 @@ namespace CalbeTia
         public GameObject Find(string name)
         {
             return GameObjectUtil.Find(gameObject.scene.name, name);
+        }
+
+        /// <summary>
+        /// 言語ボタンのうち、選択中の言語のボタンを押せなくする
+        /// </summary>
+        /// <param name="buttons">ボタン名と言語</param>
+        /// <param name="language">選択中の言語</param>
+        protected void SelectButton(Dictionary<string, SystemLanguage> buttons, SystemLanguage language)
+        {
+            foreach (KeyValuePair<string, SystemLanguage> data in buttons)
+            {
+                Find(data.Key).GetComponent<Button>().interactable = data.Value != language;
+            }
+        }
+
+        /// <summary>
+        /// ページ送り（Left で次、Right で前。0 ～ last の外には出ない）
+        /// </summary>
+        /// <returns>送った後のページ</returns>
+        protected static int MovePage(int page, int last, SlideDirection direction)
+        {
+            if (direction == SlideDirection.Left && page < last)
+            {
+                return page + 1;
+            }
+            if (direction == SlideDirection.Right && page > 0)
+            {
+                return page - 1;
+            }
+            return page;
+        }
+
+        /// <summary>
+        /// 親の下にテキストのオブジェクトを作る
+        /// </summary>
+        public static GameObject CreateText(GameObject parent, string name, string text)
+        {
+            var obj = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+            obj.transform.SetParent(parent.transform, false);
+            obj.GetComponent<UnityEngine.UI.Text>().text = text;
+            return obj;
+        }
+
+        /// <summary>
+        /// 親の下にボタンのオブジェクトを作る
+        /// </summary>
+        public static GameObject CreateButton(GameObject parent, string name, UnityAction onClick)
+        {
+            var obj = new GameObject(name, typeof(RectTransform), typeof(Image), typeof(Button));
+            obj.transform.SetParent(parent.transform, false);
+            obj.GetComponent<Button>().onClick.AddListener(onClick);
+            return obj;
         }
     }
 }

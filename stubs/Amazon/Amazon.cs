@@ -28,29 +28,17 @@ namespace Amazon
     {
         public enum HttpClientOption
         {
-            UnityWWW,
             UnityWebRequest
         }
 
         public static HttpClientOption HttpClient { get; set; }
     }
 
+    /// <summary>A region the code names; the stand-in serves every region on this machine.</summary>
     public class RegionEndpoint
     {
-        public static readonly RegionEndpoint APNortheast1 = new RegionEndpoint("ap-northeast-1", "Asia Pacific (Tokyo)");
+        public static readonly RegionEndpoint APNortheast1 = new RegionEndpoint();
 
-        public string SystemName { get; private set; }
-        public string DisplayName { get; private set; }
-
-        RegionEndpoint(string systemName, string displayName)
-        {
-            SystemName = systemName;
-            DisplayName = displayName;
-        }
-
-        public override string ToString()
-        {
-            return SystemName;
-        }
+        RegionEndpoint() { }
     }
 }

@@ -10,23 +10,13 @@ namespace Amazon.CognitoIdentity
     {
         readonly Dictionary<string, string> logins = new Dictionary<string, string>();
 
-        public string IdentityPoolId { get; private set; }
-        public RegionEndpoint Region { get; private set; }
-
         public CognitoAWSCredentials(string identityPoolId, RegionEndpoint region)
         {
-            IdentityPoolId = identityPoolId;
-            Region = region;
         }
 
         public string[] CurrentLoginProviders
         {
             get { return logins.Keys.ToArray(); }
-        }
-
-        public int LoginsCount
-        {
-            get { return logins.Count; }
         }
 
         public bool ContainsProvider(string providerName)
@@ -60,13 +50,7 @@ namespace Amazon.CognitoIdentity
                     return null;
                 }
                 var login = logins.First();
-                var token = login.Value;
-                var semicolon = token.IndexOf(';');
-                if (semicolon >= 0)
-                {
-                    token = token.Substring(0, semicolon);
-                }
-                return login.Key + "/" + StandIn.SignInAnswers.UserOf(token);
+                return login.Key + "/" + StandIn.SignInAnswers.UserOf(login.Value);
             }
         }
     }

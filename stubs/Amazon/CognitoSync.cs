@@ -21,7 +21,6 @@ namespace Amazon.CognitoSync.SyncManager
     public class CognitoSyncManager
     {
         readonly CognitoAWSCredentials credentials;
-        readonly Dictionary<string, Dataset> datasets = new Dictionary<string, Dataset>();
 
         public CognitoSyncManager(CognitoAWSCredentials cognitoCredentials, AmazonCognitoSyncConfig config)
         {
@@ -30,21 +29,13 @@ namespace Amazon.CognitoSync.SyncManager
 
         public Dataset OpenOrCreateDataset(string datasetName)
         {
-            Dataset dataset;
-            if (!datasets.TryGetValue(datasetName, out dataset))
-            {
-                dataset = new Dataset(datasetName, credentials);
-                datasets.Add(datasetName, dataset);
-            }
-            return dataset;
+            return new Dataset(datasetName, credentials);
         }
     }
 
     public class DatasetMetadata
     {
         public string DatasetName { get; private set; }
-        public DateTime? LastModifiedDate { get; internal set; }
-        public long RecordCount { get; internal set; }
 
         internal DatasetMetadata(string datasetName)
         {
@@ -54,12 +45,6 @@ namespace Amazon.CognitoSync.SyncManager
 
     public class SyncSuccessEventArgs : EventArgs
     {
-        public List<string> UpdatedRecordKeys { get; private set; }
-
-        internal SyncSuccessEventArgs(List<string> updatedRecordKeys)
-        {
-            UpdatedRecordKeys = updatedRecordKeys;
-        }
     }
 
     public class SyncFailureEventArgs : EventArgs
@@ -128,27 +113,16 @@ namespace Amazon.CognitoSync.SyncManager
             }
             StandIn.CognitoSync.Write(identity, Metadata.DatasetName, copy);
 
-            var updated = new List<string>();
-            foreach (var record in copy)
-            {
-                string local;
-                if (!records.TryGetValue(record.Key, out local) || local != record.Value)
-                {
-                    updated.Add(record.Key);
-                }
-            }
             records.Clear();
             foreach (var record in copy)
             {
                 records[record.Key] = record.Value;
             }
             modified.Clear();
-            Metadata.LastModifiedDate = DateTime.UtcNow;
-            Metadata.RecordCount = records.Count;
 
             if (OnSyncSuccess != null)
             {
-                OnSyncSuccess(this, new SyncSuccessEventArgs(updated));
+                OnSyncSuccess(this, new SyncSuccessEventArgs());
             }
         }
     }

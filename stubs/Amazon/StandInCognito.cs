@@ -21,26 +21,6 @@ namespace StandIn
         /// <summary>Folder of the identities' files; null for the default.</summary>
         public static string Directory = Environment.GetEnvironmentVariable("STANDIN_COGNITO_DIR");
 
-        public static string DirectoryInUse
-        {
-            get
-            {
-                if (!string.IsNullOrEmpty(Directory))
-                {
-                    return Directory;
-                }
-                var data = UnityEngine.Application.persistentDataPath.TrimEnd('/', '\\');
-                var parent = Path.GetDirectoryName(data);
-                return Path.Combine(string.IsNullOrEmpty(parent) ? data : parent, "standin-cognito");
-            }
-        }
-
-        /// <summary>Syncs waiting for the next frame.</summary>
-        public static int PendingCount
-        {
-            get { return pending.Count; }
-        }
-
         public static void Reset()
         {
             pending.Clear();
@@ -56,7 +36,10 @@ namespace StandIn
             {
                 name.Append(char.IsLetterOrDigit(c) || c == '.' || c == '-' ? c : '_');
             }
-            return Path.Combine(DirectoryInUse, name + ".json");
+            var folder = string.IsNullOrEmpty(Directory)
+                ? Path.Combine(Path.GetDirectoryName(UnityEngine.Application.persistentDataPath.TrimEnd('/', '\\')), "standin-cognito")
+                : Directory;
+            return Path.Combine(folder, name + ".json");
         }
 
         /// <summary>Runs the syncs queued before this call (called each frame by UnityInitializer's component).</summary>

@@ -2,15 +2,11 @@
 // FB.Init / IsInitialized / ActivateApp / LogInWithReadPermissions / LogOut / IsLoggedIn, the login
 // result and AccessToken. A login answers at once through the callback it is given, as
 // StandIn.FacebookLogin says (default: success with a token made on this machine). No network.
-using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Facebook.Unity
 {
     public delegate void InitDelegate();
-
-    public delegate void HideUnityDelegate(bool isUnityShown);
 
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
@@ -18,12 +14,10 @@ namespace Facebook.Unity
     {
         string Error { get; }
         bool Cancelled { get; }
-        string RawResult { get; }
     }
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public class AccessToken
@@ -31,16 +25,10 @@ namespace Facebook.Unity
         public static AccessToken CurrentAccessToken { get; internal set; }
 
         public string TokenString { get; private set; }
-        public DateTime ExpirationTime { get; private set; }
-        public IEnumerable<string> Permissions { get; private set; }
-        public string UserId { get; private set; }
 
-        internal AccessToken(string tokenString, string userId, DateTime expirationTime, IEnumerable<string> permissions)
+        internal AccessToken(string tokenString)
         {
             TokenString = tokenString;
-            UserId = userId;
-            ExpirationTime = expirationTime;
-            Permissions = permissions;
         }
     }
 
@@ -48,8 +36,6 @@ namespace Facebook.Unity
     {
         public string Error { get; internal set; }
         public bool Cancelled { get; internal set; }
-        public string RawResult { get; internal set; }
-        public AccessToken AccessToken { get; internal set; }
     }
 
     public static class FB
@@ -61,51 +47,33 @@ namespace Facebook.Unity
             get { return AccessToken.CurrentAccessToken != null; }
         }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete)
         {
             IsInitialized = true;
-            if (onInitComplete != null)
-            {
-                onInitComplete();
-            }
+            onInitComplete();
         }
 
+        /// <summary>The app event goes nowhere: no network.</summary>
         public static void ActivateApp()
         {
-            if (!IsInitialized)
-            {
-                throw new InvalidOperationException("Facebook object is not yet loaded.  Did you call FB.Init()?");
-            }
         }
 
-        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            if (!IsInitialized)
-            {
-                throw new InvalidOperationException("Facebook object is not yet loaded.  Did you call FB.Init()?");
-            }
             var result = new LoginResult();
             switch (StandIn.FacebookLogin.Answer)
             {
                 case StandIn.SignInAnswer.Cancel:
                     result.Cancelled = true;
-                    result.RawResult = "{\"cancelled\":true}";
                     break;
                 case StandIn.SignInAnswer.Error:
                     result.Error = "Login failed (stand-in setting)";
-                    result.RawResult = "{\"error\":\"" + result.Error + "\"}";
                     break;
                 default:
-                    var user = StandIn.FacebookLogin.UserId;
-                    AccessToken.CurrentAccessToken = new AccessToken(StandIn.SignInAnswers.MakeToken(user), user, DateTime.UtcNow.AddDays(60), (permissions ?? Enumerable.Empty<string>()).ToArray());
-                    result.AccessToken = AccessToken.CurrentAccessToken;
-                    result.RawResult = "{\"user_id\":\"" + user + "\"}";
+                    AccessToken.CurrentAccessToken = new AccessToken(StandIn.SignInAnswers.MakeToken(StandIn.FacebookLogin.UserId));
                     break;
             }
-            if (callback != null)
-            {
-                callback(result);
-            }
+            callback(result);
         }
 
         public static void LogOut()

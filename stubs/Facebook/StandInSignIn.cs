@@ -1,7 +1,7 @@
 // Stand-in settings of the sign-in services (Facebook.Unity and TwitterKit stand-ins): how the next
 // login answers and which user it signs in, set by a test or from the environment at start
-// (STANDIN_FACEBOOK_LOGIN = success|cancel|error, STANDIN_FACEBOOK_USER, STANDIN_TWITTER_LOGIN =
-// success|failure, STANDIN_TWITTER_USER). Tokens are made on this machine as "<user>.<nonce>".
+// (STANDIN_FACEBOOK_LOGIN / STANDIN_TWITTER_LOGIN = success|cancel|error, STANDIN_FACEBOOK_USER,
+// STANDIN_TWITTER_USER). Tokens are made on this machine as "<user>.<nonce>".
 using System;
 
 namespace StandIn
@@ -22,8 +22,6 @@ namespace StandIn
                 case "cancel":
                     return SignInAnswer.Cancel;
                 case "error":
-                case "fail":
-                case "failure":
                     return SignInAnswer.Error;
                 default:
                     return SignInAnswer.Success;
@@ -37,16 +35,15 @@ namespace StandIn
         }
 
         /// <summary>A token for the user, made here: "&lt;user&gt;.&lt;nonce&gt;".</summary>
-        public static string MakeToken(string userId)
+        internal static string MakeToken(string userId)
         {
             return userId + "." + Guid.NewGuid().ToString("N");
         }
 
         /// <summary>The user a token made by MakeToken belongs to (the part before the first '.').</summary>
-        public static string UserOf(string token)
+        internal static string UserOf(string token)
         {
-            var dot = token.IndexOf('.');
-            return dot < 0 ? token : token.Substring(0, dot);
+            return token.Substring(0, token.IndexOf('.'));
         }
     }
 

@@ -20,12 +20,9 @@ namespace StandIn.Player
         /// <summary>Called with one line a request ("GET /1.0.1/android/data 200"), when set.</summary>
         public Action<string> log;
 
-        public int port { get; private set; }
-
         /// <summary>Starts serving root on http://127.0.0.1:port/ (returns once it listens).</summary>
         public void Start(int port, string root)
         {
-            this.port = port;
             this.root = Path.GetFullPath(root);
             listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -38,7 +35,7 @@ namespace StandIn.Player
         public void Stop()
         {
             if (listener == null) return;
-            try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
+            listener.Close();
             listener = null;
             thread.Join(2000);
             thread = null;
@@ -52,7 +49,7 @@ namespace StandIn.Player
                 try { context = l.GetContext(); }
                 catch (Exception) { return; } // stopped
                 try { Answer(context); }
-                catch (Exception e) { log?.Invoke("asset server: " + e.Message); }
+                catch (Exception e) { log?.Invoke(e.Message); }
             }
         }
 
@@ -62,15 +59,12 @@ namespace StandIn.Player
             var response = context.Response;
             var path = Uri.UnescapeDataString(request.Url.AbsolutePath);
             var file = FileFor(path);
-            if (request.HttpMethod != "GET" && request.HttpMethod != "HEAD") response.StatusCode = 405;
-            else if (file == null || !File.Exists(file)) response.StatusCode = 404;
+            if (file == null || !File.Exists(file)) response.StatusCode = 404;
             else
             {
                 var bytes = File.ReadAllBytes(file);
-                response.StatusCode = 200;
-                response.ContentType = file.EndsWith(".json") ? "application/json" : "application/octet-stream";
                 response.ContentLength64 = bytes.Length;
-                if (request.HttpMethod == "GET") response.OutputStream.Write(bytes, 0, bytes.Length);
+                response.OutputStream.Write(bytes, 0, bytes.Length);
             }
             log?.Invoke(request.HttpMethod + " " + path + " " + response.StatusCode);
             response.Close();

@@ -27,10 +27,7 @@ namespace StandIn.Player
             assetsDir = Path.GetFullPath(assetsDir);
             Directory.CreateDirectory(outDir);
             var list = new List<Entry>();
-            var folders = Directory.Exists(assetsDir)
-                ? Directory.GetDirectories(assetsDir, "*", SearchOption.AllDirectories)
-                : new string[0];
-            foreach (var folder in folders.OrderBy(f => f, StringComparer.Ordinal))
+            foreach (var folder in Directory.GetDirectories(assetsDir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
             {
                 var files = Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal).ToArray();
                 if (files.Length == 0) continue;
@@ -66,7 +63,7 @@ namespace StandIn.Player
         }
 
         /// <summary>Lower-case hex MD5 of the bytes (the hash asset_list.json gives for a bundle file).</summary>
-        public static string Md5(byte[] bytes)
+        static string Md5(byte[] bytes)
         {
             using (var md5 = MD5.Create())
                 return string.Concat(md5.ComputeHash(bytes).Select(b => b.ToString("x2")));

@@ -151,7 +151,7 @@ namespace StandIn.Player
         {
             var parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             var cmd = parts[0].ToLowerInvariant();
-            var screenBefore = SceneNames() + ScreenPrinter.Snapshot();
+            var screenBefore = ScreenState();
             switch (cmd)
             {
                 case "quit":
@@ -189,7 +189,7 @@ namespace StandIn.Player
                         pos = new Vector2(x, y);
                     Engine.PointerDownUp(obj, pos);
                     // A tap effect lasts about a second: the screen while it plays.
-                    if (SceneNames() + ScreenPrinter.Snapshot() != screenBefore) ScreenPrinter.Print(output);
+                    if (ScreenState() != screenBefore) ScreenPrinter.Print(output);
                     Settle();
                     break;
                 }
@@ -217,9 +217,7 @@ namespace StandIn.Player
                     // The text is the rest of the line after the name and one space (its spaces kept).
                     var afterName = line.IndexOf(parts[1], parts[0].Length, StringComparison.Ordinal) + parts[1].Length;
                     var text = afterName < line.Length ? line.Substring(afterName + 1) : "";
-                    field.ActivateInputField();
                     field.text = text;
-                    field.DeactivateInputField();
                     field.onEndEdit.Invoke(field.text);
                     Settle();
                     break;
@@ -260,7 +258,7 @@ namespace StandIn.Player
                     Error("unknown command '" + parts[0] + "' (show, click, tap, swipe, type, slide, select, key, wait, quit)");
                     return true;
             }
-            if (!Engine.QuitRequested && SceneNames() + ScreenPrinter.Snapshot() != screenBefore) ScreenPrinter.Print(output);
+            if (!Engine.QuitRequested && ScreenState() != screenBefore) ScreenPrinter.Print(output);
             return true;
         }
 
@@ -307,9 +305,10 @@ namespace StandIn.Player
             return new Vector2(p.x + Screen.width / 2f, p.y + Screen.height / 2f);
         }
 
-        static string SceneNames()
+        /// <summary>The loaded scenes and what they show, to tell whether a command changed the screen.</summary>
+        static string ScreenState()
         {
-            return string.Join(", ", Engine.Scenes.Select(s => s.name).ToArray());
+            return ScreenPrinter.SceneNames() + ScreenPrinter.Snapshot();
         }
     }
 }

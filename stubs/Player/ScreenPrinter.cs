@@ -18,9 +18,13 @@ namespace StandIn.Player
     {
         public static void Print(TextWriter output)
         {
-            output.WriteLine("== screen at " + Engine.time.ToString("0.00", CultureInfo.InvariantCulture) + " s: " +
-                             string.Join(", ", Engine.Scenes.Select(s => s.name).ToArray()));
+            output.WriteLine("== screen at " + Engine.time.ToString("0.00", CultureInfo.InvariantCulture) + " s: " + SceneNames());
             output.Write(Snapshot());
+        }
+
+        public static string SceneNames()
+        {
+            return string.Join(", ", Engine.Scenes.Select(s => s.name).ToArray());
         }
 
         /// <summary>The screen's lines: each scene that shows something, then its objects.</summary>
@@ -98,12 +102,12 @@ namespace StandIn.Player
                     var wv = (WebViewObject)c;
                     sb.Append(" webview url=" + (wv.url ?? "(none)") + (wv.visibility ? " visible" : " hidden"));
                 }
-                else if (c is EventTrigger && obj.GetComponents<Button>().Length == 0 &&
-                         ((EventTrigger)c).triggers.Any(e => e.eventID == EventTriggerType.PointerClick))
-                    sb.Append(" [clickable]");
-                else if (c is EventTrigger && obj.GetComponents<Button>().Length == 0 &&
-                         ((EventTrigger)c).triggers.Any(e => e.eventID == EventTriggerType.PointerDown || e.eventID == EventTriggerType.PointerUp))
-                    sb.Append(" [tappable]");
+                else if (c is EventTrigger && obj.GetComponents<Button>().Length == 0)
+                {
+                    var ids = ((EventTrigger)c).triggers.Select(e => e.eventID).ToList();
+                    if (ids.Contains(EventTriggerType.PointerClick)) sb.Append(" [clickable]");
+                    else if (ids.Contains(EventTriggerType.PointerDown) || ids.Contains(EventTriggerType.PointerUp)) sb.Append(" [tappable]");
+                }
             }
             return sb.ToString();
         }

@@ -10,9 +10,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     public enum PurchaseProcessingResult
@@ -23,21 +21,15 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
         ProductUnavailable,
         SignatureInvalid,
-        UserCancelled,
         PaymentDeclined,
-        DuplicateTransaction,
         Unknown
     }
 
+    /// <summary>The stand-in store never fails to initialize.</summary>
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
     }
 
     public interface IPurchasingModule
@@ -85,22 +77,19 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; private set; }
-        public ProductType type { get; private set; }
 
-        public ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
     }
 
     public class Product
     {
         public ProductDefinition definition { get; private set; }
-        public bool availableToPurchase { get; internal set; }
+        public bool availableToPurchase { get; private set; }
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 
         internal Product(ProductDefinition definition)
         {
@@ -117,8 +106,6 @@ namespace UnityEngine.Purchasing
         {
             this.products = products.ToList();
         }
-
-        public Product[] all { get { return products.ToArray(); } }
 
         /// <summary>The product with the id, or null.</summary>
         public Product WithID(string id)
@@ -150,7 +137,7 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
-        internal readonly GooglePlayConfiguration googlePlay = new GooglePlayConfiguration();
+        readonly GooglePlayConfiguration googlePlay = new GooglePlayConfiguration();
 
         ConfigurationBuilder() { }
 
@@ -161,45 +148,30 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
 
+        /// <summary>The Google Play configuration (the only one the stand-in has).</summary>
         public T Configure<T>() where T : IStoreConfiguration
         {
-            if (googlePlay is T configuration)
-            {
-                return configuration;
-            }
-            throw new ArgumentException("No configuration of type " + typeof(T).Name);
+            return (T)(object)googlePlay;
         }
     }
 
-    /// <summary>Keeps the public key it is given (the tangles hold none).</summary>
+    /// <summary>The key goes nowhere: receipts are checked by the stand-in's validator (the tangles hold no key).</summary>
     internal class GooglePlayConfiguration : IGooglePlayConfiguration
     {
-        internal string publicKey;
-
         public void SetPublicKey(string key)
         {
-            publicKey = key;
         }
     }
 
     public static class UnityPurchasing
     {
-        /// <summary>
-        /// Answers at once: OnInitialized with a controller holding the builder's products, or
-        /// OnInitializeFailed(NoProductsAvailable) when it holds none.
-        /// </summary>
+        /// <summary>Answers at once: OnInitialized with a controller holding the builder's products.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.products.Count == 0)
-            {
-                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                return;
-            }
             var controller = new StoreController(listener, builder.products.Select(d => new Product(d)));
             listener.OnInitialized(controller, new ExtensionProvider());
         }
@@ -224,11 +196,6 @@ namespace UnityEngine.Purchasing
         public void InitiatePurchase(string productId)
         {
             var product = products.WithID(productId);
-            if (product == null)
-            {
-                listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.NonConsumable)), PurchaseFailureReason.ProductUnavailable);
-                return;
-            }
             if (!StandIn.Store.TakePaid(productId))
             {
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
@@ -236,13 +203,12 @@ namespace UnityEngine.Purchasing
             }
             product.transactionID = StandIn.Store.NewTransactionId();
             product.receipt = StandIn.Store.IssueReceipt(productId, product.transactionID);
-            var result = listener.ProcessPurchase(new PurchaseEventArgs(product));
-            StandIn.Store.Record(productId, result);
+            listener.ProcessPurchase(new PurchaseEventArgs(product));
         }
 
+        /// <summary>Nothing waits on it: the stand-in store delivers a purchase once.</summary>
         public void ConfirmPendingPurchase(Product product)
         {
-            StandIn.Store.Record(product.definition.id, PurchaseProcessingResult.Complete);
         }
     }
 
@@ -250,13 +216,10 @@ namespace UnityEngine.Purchasing
     {
         readonly AppleExtensions apple = new AppleExtensions();
 
+        /// <summary>The Apple extensions (the only ones the stand-in has).</summary>
         public T GetExtension<T>() where T : IStoreExtension
         {
-            if (apple is T extension)
-            {
-                return extension;
-            }
-            return default(T);
+            return (T)(object)apple;
         }
     }
 

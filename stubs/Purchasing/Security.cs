@@ -15,18 +15,13 @@ namespace UnityEngine.Purchasing.Security
 
     public class IAPSecurityException : Exception
     {
-        public IAPSecurityException() { }
-
         public IAPSecurityException(string message) : base(message) { }
     }
 
     public class CrossPlatformValidator
     {
-        readonly string appId;
-
         public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId)
         {
-            appId = appBundleId;
         }
 
         public IPurchaseReceipt[] Validate(string unityIAPReceipt)

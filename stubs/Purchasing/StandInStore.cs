@@ -1,9 +1,8 @@
 // Stand-in store's state (part of the UnityEngine.Purchasing stand-in): which products a test has
-// marked paid for their next purchase, the receipts the stand-in issued, and the purchases the
-// listener completed. Only a test's own call (MarkPaid) makes a purchase succeed.
+// marked paid for their next purchase, and the receipts the stand-in issued. Only a test's own call
+// (MarkPaid) makes a purchase succeed.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 
 namespace StandIn
@@ -19,7 +18,6 @@ namespace StandIn
 
         static readonly HashSet<string> paid = new HashSet<string>();
         static readonly Dictionary<string, Receipt> receipts = new Dictionary<string, Receipt>();
-        static readonly List<KeyValuePair<string, PurchaseProcessingResult>> results = new List<KeyValuePair<string, PurchaseProcessingResult>>();
         static int transactions;
 
         /// <summary>The next InitiatePurchase of this product is paid (once).</summary>
@@ -28,17 +26,10 @@ namespace StandIn
             paid.Add(productId);
         }
 
-        /// <summary>(product id, result) of each purchase ProcessPurchase answered, and of confirmations.</summary>
-        public static IList<KeyValuePair<string, PurchaseProcessingResult>> Results
-        {
-            get { return results.AsReadOnly(); }
-        }
-
         public static void Reset()
         {
             paid.Clear();
             receipts.Clear();
-            results.Clear();
             transactions = 0;
         }
 
@@ -63,11 +54,6 @@ namespace StandIn
         {
             Receipt receipt;
             return text != null && receipts.TryGetValue(text, out receipt) ? receipt : null;
-        }
-
-        internal static void Record(string productId, PurchaseProcessingResult result)
-        {
-            results.Add(new KeyValuePair<string, PurchaseProcessingResult>(productId, result));
         }
     }
 }

@@ -13,7 +13,6 @@ namespace StandIn
         public MonoBehaviour owner;
         public IEnumerator root;
         public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        public Coroutine handle;
         public bool done;
         // What it waits for.
         public int afterFrame;
@@ -31,11 +30,10 @@ namespace StandIn
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             var s = new CoroutineState { owner = owner, root = routine };
-            s.handle = new Coroutine { state = s };
             s.stack.Push(routine);
             all.Add(s);
             Step(s);
-            return s.handle;
+            return new Coroutine { state = s };
         }
 
         static void Step(CoroutineState s)
@@ -123,11 +121,6 @@ namespace StandIn
         {
             foreach (var s in all)
                 if (s.owner == (object)owner && s.root == routine) Kill(s);
-        }
-
-        internal static void Stop(Coroutine c)
-        {
-            if (c?.state != null) Kill(c.state);
         }
 
         internal static void StopAll(MonoBehaviour owner)

@@ -1,7 +1,6 @@
 // Part of the engine stand-in: the driver the player and the tests use to run the engine
-// (frames on simulated time, scene start, pointer and keys, clicks) and to look at its state.
+// (frames on simulated time, pointer and keys, clicks) and to look at its state.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -15,17 +14,7 @@ namespace StandIn
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
 
-        /// <summary>Raised by Application.Quit.</summary>
-        public static event Action Quit;
-
-        /// <summary>Messages logged as errors or exceptions since the last Reset.</summary>
-        public static readonly List<string> Errors = new List<string>();
-
-        internal static void RaiseQuit() { Quit?.Invoke(); }
-
         public static float time { get { return World.time; } }
-
-        public static int frameCount { get { return World.frameCount; } }
 
         /// <summary>Destroys every object and scene, sets time to 0 and clears the engine's own registries.</summary>
         public static void Reset()
@@ -34,33 +23,17 @@ namespace StandIn
             SceneManager.ClearHandlers();
             PlayerPrefs.Forget();
             Resources.Forget();
-            EventSystem.current = null;
-            Time.timeScale = 1f;
             QuitRequested = false;
-            Errors.Clear();
-            UnityEngine.Random.InitState(0);
+            UnityEngine.Random.rng = new System.Random(0);
             Store.Reset();
             FacebookLogin.Reset();
             TwitterLogin.Reset();
             CognitoSync.Reset();
         }
 
-        /// <summary>Loads a scene (Single) and runs the frame that makes it.</summary>
-        public static void Start(string sceneName)
-        {
-            SceneManager.LoadScene(sceneName, LoadSceneMode.Single);
-            Frame();
-        }
-
         /// <summary>One frame: Start of new behaviours, Update, coroutines, animation events, directors,
         /// end-of-frame coroutines, scene loads/unloads, deferred destroys; then time advances 1/30 s.</summary>
         public static void Frame() { World.Frame(); }
-
-        public static void Run(float seconds)
-        {
-            float end = World.time + seconds - 1e-4f;
-            do Frame(); while (World.time < end && !QuitRequested);
-        }
 
         /// <summary>Runs frames until the condition holds (checked before each frame); false on timeout.</summary>
         public static bool RunUntil(Func<bool> condition, float maxSeconds)
@@ -73,8 +46,6 @@ namespace StandIn
             }
             return true;
         }
-
-        public static void SeedRandom(int seed) { UnityEngine.Random.InitState(seed); }
 
         /// <summary>The pointer (mouse button 0 / touch) state from the next frame on.</summary>
         public static void SetPointer(bool pressed, Vector2 position)
@@ -92,7 +63,7 @@ namespace StandIn
         /// <summary>Every object of a scene, depth first (objects made by a lookup only once used).</summary>
         public static GameObject[] AllObjects(Scene scene)
         {
-            return scene.data == null ? new GameObject[0] : World.AllObjects(scene.data, false).ToArray();
+            return scene.data == null ? new GameObject[0] : World.AllObjects(scene.data).ToArray();
         }
 
         /// <summary>A click: a Button's onClick when it is active, interactable and enabled; otherwise the
@@ -108,7 +79,7 @@ namespace StandIn
                 return true;
             }
             var center = ScreenPoint(obj);
-            var data = new PointerEventData(EventSystem.current) { pointerPress = obj, clickCount = 1, position = center };
+            var data = new PointerEventData { pointerPress = obj, clickCount = 1, position = center };
             return Trigger(obj, EventTriggerType.PointerClick, data);
         }
 
@@ -116,7 +87,7 @@ namespace StandIn
         /// frame, then pointer up (PointerUp) in the next.</summary>
         public static void PointerDownUp(GameObject obj, Vector2 position)
         {
-            var data = new PointerEventData(EventSystem.current) { pointerPress = obj, clickCount = 1, position = position, pressPosition = position };
+            var data = new PointerEventData { pointerPress = obj, clickCount = 1, position = position };
             SetPointer(true, position);
             if (obj != null) Trigger(obj, EventTriggerType.PointerDown, data);
             Frame();

@@ -21,8 +21,6 @@ namespace StandIn
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static string identifier = "com.example.visualnovel";
-        public static string version = "1.0.0";
-        public static string productName = "VisualNovel";
         /// <summary>URL host (or host:port) → host:port it is served from; such URLs are fetched over plain http.</summary>
         public static Dictionary<string, string> hostMap = new Dictionary<string, string>
         {

@@ -15,12 +15,9 @@ namespace StandIn
 {
     internal sealed class SceneData
     {
-        static int nextHandle;
-        public readonly int handle = ++nextHandle;
         public string name;
         public readonly List<GameObject> roots = new List<GameObject>();
         public bool loaded = true;
-        public bool persistent;
     }
 
     internal sealed class AnimationEventData
@@ -89,10 +86,27 @@ namespace StandIn
             return activeScene;
         }
 
+        /// <summary>Makes the object (and its tree) a root of the scene.</summary>
         internal static void AddRoot(GameObject g, SceneData s)
         {
-            g.sceneData = s;
-            s?.roots.Add(g);
+            SetScene(g, s);
+            s.roots.Add(g);
+        }
+
+        /// <summary>Puts the object (and its tree) last under the parent, in the parent's scene.</summary>
+        internal static void Link(GameObject g, Transform parent)
+        {
+            g.m_transform.m_parent = parent;
+            parent.children.Add(g.m_transform);
+            SetScene(g, parent.go.sceneData);
+        }
+
+        /// <summary>Takes the object out of its parent's children or its scene's roots.</summary>
+        static void Unlink(GameObject g)
+        {
+            var t = g.m_transform;
+            if (!ReferenceEquals(t.m_parent, null)) t.m_parent.children.Remove(t);
+            else g.sceneData?.roots.Remove(g);
         }
 
         static void SetScene(GameObject g, SceneData s)
@@ -101,15 +115,11 @@ namespace StandIn
             foreach (var c in g.m_transform.children) SetScene(c.go, s);
         }
 
+        /// <summary>An object a scene would hold, made by a lookup: a root of the scene, or a child of parent.</summary>
         internal static GameObject MakePlaceholder(string name, SceneData scene, Transform parent)
         {
             var g = new GameObject(name, true) { lookupMade = true, sceneAuthored = true };
-            if (!ReferenceEquals(parent, null))
-            {
-                g.m_transform.m_parent = parent;
-                parent.children.Add(g.m_transform);
-                g.sceneData = parent.go.sceneData;
-            }
+            if (!ReferenceEquals(parent, null)) Link(g, parent);
             else AddRoot(g, scene);
             return g;
         }
@@ -118,8 +128,6 @@ namespace StandIn
         {
             c.go = g;
             g.components.Add(c);
-            if (c is ParticleSystem && g.FindOwn(typeof(ParticleSystemRenderer)) == null)
-                Attach(g, new ParticleSystemRenderer(), awake);
             if (g.Root.isTemplate || !awake) return;
             Register(c);
         }
@@ -143,7 +151,7 @@ namespace StandIn
         {
             if (mb.awoken) return;
             mb.awoken = true;
-            InvokeMessage(mb, "Awake", null);
+            InvokeMessage(mb, "Awake");
         }
 
         internal static void OnActivated(GameObject g)
@@ -172,7 +180,7 @@ namespace StandIn
             for (var t = type; !ReferenceEquals(t, null) && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.ContainsGenericParameters) { m = mi; break; }
+                    if (mi.Name == name && mi.GetParameters().Length == 0 && !mi.ContainsGenericParameters) { m = mi; break; }
                 if (m != null) break;
             }
             messageCache[key] = m;
@@ -180,39 +188,32 @@ namespace StandIn
         }
 
         /// <summary>Calls a message by name (any access level); exceptions are logged as Unity does.</summary>
-        internal static bool InvokeMessage(MonoBehaviour mb, string name, object arg)
+        internal static void InvokeMessage(MonoBehaviour mb, string name)
         {
             var m = FindMessage(mb.GetType(), name);
-            if (m == null) return false;
+            if (m == null) return;
             try
             {
-                var ps = m.GetParameters();
-                object result = m.Invoke(mb, ps.Length == 0 ? null : new[] { arg });
+                object result = m.Invoke(mb, null);
                 if (result is IEnumerator e && m.ReturnType == typeof(IEnumerator) && mb.go.ActiveInHierarchy) mb.StartCoroutine(e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             catch (Exception e) { Debug.LogException(e); }
-            return true;
         }
 
         internal static void Reparent(GameObject g, Transform parent)
         {
             bool wasActive = g.ActiveInHierarchy;
-            var t = g.m_transform;
-            if (!ReferenceEquals(t.m_parent, null)) t.m_parent.children.Remove(t);
-            else g.sceneData?.roots.Remove(g);
-            t.m_parent = parent;
+            Unlink(g);
             if (!ReferenceEquals(parent, null))
             {
-                parent.children.Add(t);
                 g.isTemplate = false;
-                SetScene(g, parent.go.sceneData);
+                Link(g, parent);
             }
             else
             {
-                var s = g.sceneData ?? SceneForNewObject();
-                AddRoot(g, s);
-                SetScene(g, s);
+                g.m_transform.m_parent = null;
+                AddRoot(g, g.sceneData ?? SceneForNewObject());
             }
             bool now = g.ActiveInHierarchy;
             if (!wasActive && now) OnActivated(g);
@@ -223,23 +224,14 @@ namespace StandIn
         {
             g = g.Root;
             if (g.isTemplate || g.destroyed) return;
-            if (persistentScene == null) persistentScene = new SceneData { name = "DontDestroyOnLoad", persistent = true };
+            if (persistentScene == null) persistentScene = new SceneData { name = "DontDestroyOnLoad" };
             if (g.sceneData == persistentScene) return;
-            g.sceneData?.roots.Remove(g);
+            Unlink(g);
             AddRoot(g, persistentScene);
-            SetScene(g, persistentScene);
         }
 
         internal static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                var top = Find(parts[0]);
-                if (ReferenceEquals(top, null)) return null;
-                var t = top.m_transform.Find(parts[1]);
-                return !ReferenceEquals(t, null) && t.go.ActiveInHierarchy ? t.go : null;
-            }
             foreach (var s in LoadedScenes())
                 foreach (var r in s.roots.ToArray())
                 {
@@ -270,18 +262,19 @@ namespace StandIn
             if (persistentScene != null) yield return persistentScene;
         }
 
-        internal static IEnumerable<GameObject> AllObjects(SceneData s, bool includeUnused)
+        /// <summary>Every object of the scene, depth first (objects made by a lookup only once used).</summary>
+        internal static IEnumerable<GameObject> AllObjects(SceneData s)
         {
             foreach (var r in s.roots.ToArray())
-                foreach (var g in Walk(r, includeUnused)) yield return g;
+                foreach (var g in Walk(r)) yield return g;
         }
 
-        static IEnumerable<GameObject> Walk(GameObject g, bool includeUnused)
+        static IEnumerable<GameObject> Walk(GameObject g)
         {
-            if (g.destroyed || (!includeUnused && g.lookupMade && !g.used)) yield break;
+            if (g.destroyed || (g.lookupMade && !g.used)) yield break;
             yield return g;
             foreach (var c in g.m_transform.children.ToArray())
-                foreach (var x in Walk(c.go, includeUnused)) yield return x;
+                foreach (var x in Walk(c.go)) yield return x;
         }
 
         // ---- instantiate ----
@@ -293,48 +286,32 @@ namespace StandIn
             var copy = CloneTree(src, map, pairs);
             copy.m_name = src.m_name + "(Clone)";
             foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
-            if (!ReferenceEquals(parent, null))
-            {
-                copy.m_transform.m_parent = parent;
-                parent.children.Add(copy.m_transform);
-                SetScene(copy, parent.go.sceneData);
-            }
-            else
-            {
-                var s = SceneForNewObject();
-                AddRoot(copy, s);
-                SetScene(copy, s);
-            }
+            if (!ReferenceEquals(parent, null)) Link(copy, parent);
+            else AddRoot(copy, SceneForNewObject());
             RegisterTree(copy);
             return copy;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var d = new GameObject(src.m_name, true) { m_active = src.m_active, animEvents = src.animEvents, tag = src.tag, layer = src.layer };
+            var d = new GameObject(src.m_name, true) { m_active = src.m_active, animEvents = src.animEvents };
             map[src] = d;
             map[src.m_transform] = d.m_transform;
             var st = src.m_transform;
             var dt = d.m_transform;
             dt.localPosition = st.localPosition; dt.localScale = st.localScale; dt.localEulerAngles = st.localEulerAngles;
-            dt.anchorMin = ((RectTransform)st).anchorMin; dt.anchorMax = ((RectTransform)st).anchorMax; dt.pivot = ((RectTransform)st).pivot;
-            dt.SetSizeRaw(((RectTransform)st).sizeDelta);
+            dt.anchorMin = st.anchorMin; dt.anchorMax = st.anchorMax; dt.pivot = st.pivot;
+            dt.SetSizeRaw(st.sizeDelta);
             foreach (var c in src.components)
             {
-                if (c is Transform || c.destroyed) continue;
+                if (c is Transform) continue;
                 var nc = (Component)Activator.CreateInstance(c.GetType(), true);
                 nc.go = d;
                 d.components.Add(nc);
                 map[c] = nc;
                 pairs.Add(new KeyValuePair<Component, Component>(c, nc));
             }
-            foreach (var child in src.m_transform.children)
-            {
-                if (child.go.destroyed) continue;
-                var dc = CloneTree(child.go, map, pairs);
-                dc.m_transform.m_parent = dt;
-                dt.children.Add(dc.m_transform);
-            }
+            foreach (var child in src.m_transform.children) Link(CloneTree(child.go, map, pairs), dt);
             return d;
         }
 
@@ -350,17 +327,12 @@ namespace StandIn
         static void CopyFields(Component s, Component d, Dictionary<Object, Object> map)
         {
             if (s is Behaviour sb) ((Behaviour)d).m_enabled = sb.m_enabled;
-            bool engineType;
-            for (var t = s.GetType(); !ReferenceEquals(t, null) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            for (var t = s.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
-                engineType = t.Assembly == engineAssembly;
+                bool engineType = t.Assembly == engineAssembly;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (!engineType && !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-                    if (f.IsNotSerialized && !engineType) continue;
-                    f.SetValue(d, Remap(f.GetValue(s), map));
-                }
+                    if (engineType || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized))
+                        f.SetValue(d, Remap(f.GetValue(s), map));
             }
         }
 
@@ -370,7 +342,6 @@ namespace StandIn
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var n) ? n : o;
-                case UnityEngine.Events.UnityEventBase e: return Activator.CreateInstance(e.GetType(), true);
                 case Array a when !a.GetType().GetElementType().IsPrimitive:
                     var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) na.SetValue(Remap(a.GetValue(i), map), i);
@@ -397,9 +368,7 @@ namespace StandIn
             {
                 case GameObject g:
                     DestroyTree(g);
-                    var t = g.m_transform;
-                    if (!ReferenceEquals(t.m_parent, null)) t.m_parent.children.Remove(t);
-                    else g.sceneData?.roots.Remove(g);
+                    Unlink(g);
                     break;
                 case Transform tr:
                     DestroyNow(tr.go);
@@ -407,10 +376,6 @@ namespace StandIn
                 case Component c:
                     DestroyComponent(c);
                     c.go?.components.Remove(c);
-                    break;
-                case AssetBundle b:
-                    b.Unload(false);
-                    obj.destroyed = true;
                     break;
                 default:
                     obj.destroyed = true;
@@ -431,7 +396,7 @@ namespace StandIn
             if (c is MonoBehaviour mb)
             {
                 Coroutines.StopAll(mb);
-                if (mb.awoken) InvokeMessage(mb, "OnDestroy", null);
+                if (mb.awoken) InvokeMessage(mb, "OnDestroy");
                 behaviours.Remove(mb);
             }
             if (c is Animator a) animators.Remove(a);
@@ -459,16 +424,14 @@ namespace StandIn
 
         static List<SceneOp> sceneOps = new List<SceneOp>();
 
-        internal static AsyncOperation QueueLoad(string name, LoadSceneMode mode)
+        internal static void QueueLoad(string name, LoadSceneMode mode)
         {
-            var o = new SceneOp { name = name, mode = mode, frame = inFrame ? frameCount : frameCount + 1, op = new AsyncOperation() };
-            sceneOps.Add(o);
-            return o.op;
+            sceneOps.Add(new SceneOp { name = name, mode = mode, frame = inFrame ? frameCount : frameCount + 1 });
         }
 
         internal static AsyncOperation QueueUnload(SceneData s)
         {
-            var o = new SceneOp { name = s.name, unload = true, frame = inFrame ? frameCount + 1 : frameCount + 1, op = new AsyncOperation() };
+            var o = new SceneOp { name = s.name, unload = true, frame = frameCount + 1, op = new AsyncOperation() };
             sceneOps.Add(o);
             return o.op;
         }
@@ -485,7 +448,7 @@ namespace StandIn
                     if (s != null) UnloadScene(s);
                 }
                 else LoadScene(o.name, o.mode);
-                o.op.Complete();
+                if (o.op != null) o.op.m_isDone = true;
             }
         }
 
@@ -514,39 +477,27 @@ namespace StandIn
                 var director = (PlayableDirector)main.AddComponent(typeof(PlayableDirector));
                 director.playableAsset = TimelineAsset.CharacterIntro();
                 var type = FindType("CharacterIntroScript");
-                if (type != null)
-                {
-                    var script = (Component)Activator.CreateInstance(type, true);
-                    Attach(main, script, false);
-                    type.GetField("director")?.SetValue(script, director);
-                    Register(script);
-                }
+                var script = (Component)Activator.CreateInstance(type, true);
+                Attach(main, script, false);
+                type.GetField("director").SetValue(script, director);
+                Register(script);
             }
-            else
-            {
-                var type = FindType("SceneMain");
-                if (type != null) main.AddComponent(type);
-            }
+            else main.AddComponent(FindType("SceneMain"));
             SceneManager.RaiseLoaded(new Scene(s), mode);
         }
 
         static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
 
-        /// <summary>A component type by its simple name among the loaded assemblies (the game's first).</summary>
+        /// <summary>A component type by its simple name, the game's (Assembly-CSharp) before the engine's.</summary>
         internal static Type FindType(string name)
         {
             if (typeCache.TryGetValue(name, out var t)) return t;
-            try { Assembly.Load("Assembly-CSharp"); } catch { }
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a == engineAssembly ? 1 : 0))
+            foreach (var asm in new[] { Assembly.Load("Assembly-CSharp"), engineAssembly })
             {
-                Type[] types;
-                try { types = asm.GetTypes(); }
-                catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
-                catch { continue; }
-                t = types.FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract);
+                t = asm.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract);
                 if (!ReferenceEquals(t, null)) break;
             }
-            if (!ReferenceEquals(t, null)) typeCache[name] = t;
+            typeCache[name] = t;
             return t;
         }
 
@@ -563,12 +514,12 @@ namespace StandIn
                 {
                     if (mb.started || mb.destroyed || !mb.m_enabled || ReferenceEquals(mb.go, null) || !mb.go.ActiveInHierarchy) continue;
                     mb.started = true;
-                    InvokeMessage(mb, "Start", null);
+                    InvokeMessage(mb, "Start");
                 }
                 foreach (var mb in behaviours.ToArray())
                 {
                     if (!mb.started || mb.destroyed || !mb.m_enabled || ReferenceEquals(mb.go, null) || !mb.go.ActiveInHierarchy) continue;
-                    InvokeMessage(mb, "Update", null);
+                    InvokeMessage(mb, "Update");
                 }
                 Coroutines.RunDue();
                 foreach (var a in animators.ToArray()) a.Tick();

@@ -1,19 +1,15 @@
 // Stand-in for Twitter Kit for Unity (TwitterKit.Unity / TwitterKit.Internal; the service is not on
-// this machine): TwitterInit, Twitter.Init / LogIn / LogOut / Session and the session's auth token.
-// A login answers at once through the callbacks it is given, as StandIn.TwitterLogin says
-// (default: success with a token and secret made on this machine). No network.
+// this machine): TwitterInit, Twitter.Init / LogIn / LogOut and the session's auth token. A login
+// answers at once through the callbacks it is given, as StandIn.TwitterLogin says (default: success
+// with a token and secret made on this machine). No network.
 using System;
 using UnityEngine;
 
 namespace TwitterKit.Unity
 {
-    /// <summary>The SDK's scene component; it makes Twitter ready when it wakes.</summary>
+    /// <summary>The SDK's scene component (the stand-in has nothing to make ready).</summary>
     public class TwitterInit : MonoBehaviour
     {
-        void Awake()
-        {
-            Twitter.Init();
-        }
     }
 
     public class TwitterAuthToken
@@ -30,60 +26,40 @@ namespace TwitterKit.Unity
 
     public class TwitterSession
     {
-        public long id;
-        public string userName;
         public TwitterAuthToken authToken;
 
-        public TwitterSession(long id, string userName, TwitterAuthToken authToken)
+        public TwitterSession(TwitterAuthToken authToken)
         {
-            this.id = id;
-            this.userName = userName;
             this.authToken = authToken;
         }
     }
 
     public class ApiError
     {
-        public int code;
         public string message;
 
-        public ApiError(int code, string message)
+        public ApiError(string message)
         {
-            this.code = code;
             this.message = message;
         }
     }
 
     public static class Twitter
     {
-        static bool initialized;
-
-        /// <summary>The signed-in session, or null.</summary>
-        public static TwitterSession Session
-        {
-            get { return TwitterKit.Internal.SessionStore.Current; }
-        }
-
+        /// <summary>Nothing to set up: the stand-in needs no keys.</summary>
         public static void Init()
         {
-            initialized = true;
         }
 
         public static void LogIn(Action<TwitterSession> successCallback, Action<ApiError> failureCallback)
         {
-            if (!initialized)
-            {
-                failureCallback(new ApiError(-1, "Twitter is not initialized; call Twitter.Init()"));
-                return;
-            }
             if (StandIn.TwitterLogin.Answer != StandIn.SignInAnswer.Success)
             {
-                failureCallback(new ApiError(StandIn.TwitterLogin.Answer == StandIn.SignInAnswer.Cancel ? 1 : 2, "Login failed (stand-in setting)"));
+                failureCallback(new ApiError("Login failed (stand-in setting)"));
                 return;
             }
-            var user = StandIn.TwitterLogin.UserName;
-            var token = new TwitterAuthToken(StandIn.SignInAnswers.MakeToken(user), Guid.NewGuid().ToString("N"));
-            TwitterKit.Internal.SessionStore.Current = new TwitterSession(Math.Abs((long)user.GetHashCode()), user, token);
+            var token = new TwitterAuthToken(StandIn.SignInAnswers.MakeToken(StandIn.TwitterLogin.UserName), Guid.NewGuid().ToString("N"));
+            TwitterKit.Internal.SessionStore.Current = new TwitterSession(token);
             successCallback(TwitterKit.Internal.SessionStore.Current);
         }
 

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's platform classes (the engine is not on this machine): Application
 // (paths, language, reachability, platform from StandIn.Settings; Quit; the log event), Screen,
 // SystemInfo, Time (simulated) and their enums.
-using System;
 using StandIn;
 
 namespace UnityEngine
@@ -42,54 +41,31 @@ namespace UnityEngine
         public static string persistentDataPath { get { return System.IO.Directory.CreateDirectory(Settings.persistentDataPath).FullName; } }
         public static string dataPath { get { return Settings.dataPath; } }
         public static string streamingAssetsPath { get { return System.IO.Path.Combine(Settings.dataPath, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return System.IO.Path.Combine(Settings.persistentDataPath, "cache"); } }
         public static SystemLanguage systemLanguage { get { return Settings.systemLanguage; } }
         public static NetworkReachability internetReachability { get { return Settings.internetReachability; } }
         public static RuntimePlatform platform { get { return Settings.platform; } }
         public static string identifier { get { return Settings.identifier; } }
-        public static string version { get { return Settings.version; } }
-        public static string productName { get { return Settings.productName; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static int targetFrameRate { get; set; } = 30;
 
         public static void Quit()
         {
             Engine.QuitRequested = true;
-            Engine.RaiseQuit();
         }
-
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width { get; } = 1080;
+        public static int height { get; } = 1920;
         public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class SystemInfo
     {
         public static bool SupportsTextureFormat(TextureFormat format) { return true; }
-        public static string deviceUniqueIdentifier { get { return "standin-device"; } }
-        public static string deviceModel { get { return "StandIn"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 
     public static class Time
     {
-        public static float deltaTime { get { return World.FrameTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return World.FrameTime; } }
-        public static float time { get { return World.time; } }
-        public static float unscaledTime { get { return World.time; } }
-        public static float realtimeSinceStartup { get { return World.time; } }
-        public static float timeSinceLevelLoad { get { return World.time; } }
-        public static int frameCount { get { return World.frameCount; } }
-        public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float deltaTime { get { return World.FrameTime; } }
     }
 }

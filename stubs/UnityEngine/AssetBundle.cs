@@ -25,64 +25,36 @@ namespace UnityEngine
                 var b = new AssetBundle();
                 using (var zip = new ZipArchive(new MemoryStream(binary), ZipArchiveMode.Read))
                     foreach (var e in zip.Entries)
-                    {
-                        if (e.FullName.EndsWith("/")) continue;
                         using (var s = e.Open())
                         using (var ms = new MemoryStream())
                         {
                             s.CopyTo(ms);
-                            b.files[e.FullName.Replace('\\', '/')] = ms.ToArray();
+                            b.files[e.FullName] = ms.ToArray();
                         }
-                    }
                 return b;
             }
             catch (InvalidDataException) { return null; }
-        }
-
-        public static AssetBundle LoadFromFile(string path)
-        {
-            return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null;
         }
 
         public string[] GetAllAssetNames() { return files.Keys.Select(k => k.ToLowerInvariant()).ToArray(); }
 
         public bool Contains(string name) { return !unloaded && Entry(name) != null; }
 
+        /// <summary>The file whose name without extension is the asset name (any case).</summary>
         string Entry(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
-            var n = name.Replace('\\', '/').ToLowerInvariant();
-            foreach (var k in files.Keys)
-            {
-                var kl = k.ToLowerInvariant();
-                if (kl == n || Path.GetFileNameWithoutExtension(kl) == n || Path.ChangeExtension(kl, null) == n) return k;
-            }
-            return null;
+            var n = name.ToLowerInvariant();
+            return files.Keys.FirstOrDefault(k => Path.GetFileNameWithoutExtension(k).ToLowerInvariant() == n);
         }
 
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
-
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 
         public Object LoadAsset(string name, Type type)
         {
             if (unloaded) return null;
             var entry = Entry(name);
-            if (entry == null) return null;
-            var kind = Assets.KindFor(entry, type);
-            if (kind == null) return null;
-            var key = entry + "|" + kind.Name;
-            if (!loaded.TryGetValue(key, out var asset) || asset == null)
-            {
-                asset = Assets.Make(Path.GetFileNameWithoutExtension(entry), Path.GetExtension(entry), files[entry], kind);
-                if (asset != null) loaded[key] = asset;
-            }
-            return type.IsInstanceOfType(asset) ? asset : null;
-        }
-
-        public Object[] LoadAllAssets()
-        {
-            return files.Keys.Select(k => LoadAsset(k, typeof(Object))).Where(a => a != null).ToArray();
+            return entry == null ? null : Assets.Load(loaded, entry, () => files[entry], type);
         }
 
         public void Unload(bool unloadAllLoadedObjects)
@@ -108,30 +80,15 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             var dir = Path.Combine(Application.dataPath, "Resources");
-            var full = Path.Combine(dir, path.Replace('/', Path.DirectorySeparatorChar));
-            var folder = Path.GetDirectoryName(full);
-            if (!Directory.Exists(folder)) return null;
-            var file = Directory.GetFiles(folder, Path.GetFileName(full) + ".*")
-                .Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full))
-                .FirstOrDefault(f => Assets.KindFor(f, type) != null);
-            if (file == null) return null;
-            var kind = Assets.KindFor(file, type);
-            var key = file + "|" + kind.Name;
-            if (!cache.TryGetValue(key, out var asset) || asset == null)
-            {
-                asset = Assets.Make(Path.GetFileNameWithoutExtension(file), Path.GetExtension(file), File.ReadAllBytes(file), kind);
-                if (asset != null) cache[key] = asset;
-            }
-            return type.IsInstanceOfType(asset) ? asset : null;
+            if (!Directory.Exists(dir)) return null;
+            var file = Directory.GetFiles(dir, path + ".*")
+                .FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == path && Assets.KindFor(f, type) != null);
+            return file == null ? null : Assets.Load(cache, file, () => File.ReadAllBytes(file), type);
         }
 
         public static AsyncOperation UnloadUnusedAssets()
         {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
+            return new AsyncOperation { m_isDone = true };
         }
-
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

@@ -16,31 +16,11 @@ namespace UnityEngine
 
         public override string name { get { return !ReferenceEquals(go, null) ? go.name : m_name; } set { if (!ReferenceEquals(go, null)) go.name = value; else m_name = value; } }
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
         internal override bool IsNullLike { get { return destroyed || (!ReferenceEquals(go, null) && go.IsNullLike); } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-
-        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-
-        public bool CompareTag(string t) { return gameObject.CompareTag(t); }
     }
 
     public class Behaviour : Component
@@ -59,8 +39,6 @@ namespace UnityEngine
         }
 
         internal virtual void OnEnabledChanged() { }
-
-        public bool isActiveAndEnabled { get { return m_enabled && !ReferenceEquals(go, null) && go.ActiveInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -80,11 +58,5 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
-
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(routine); }
-
-        public void StopAllCoroutines() { Coroutines.StopAll(this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

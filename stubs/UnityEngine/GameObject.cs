@@ -8,8 +8,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -34,8 +32,7 @@ namespace UnityEngine
             m_name = name;
             World.InitObject(this);
             World.AddRoot(this, World.SceneForNewObject());
-            if (components != null)
-                foreach (var t in components) AddComponent(t);
+            foreach (var t in components) AddComponent(t);
         }
 
         internal GameObject(string name, bool raw)
@@ -58,12 +55,6 @@ namespace UnityEngine
         public override string name { get { Use(); return m_name; } set { Use(); m_name = value; } }
 
         public Transform transform { get { Use(); return m_transform; } }
-
-        public GameObject gameObject { get { return this; } }
-
-        public string tag { get; set; } = "Untagged";
-
-        public int layer { get; set; }
 
         public bool activeSelf { get { Use(); return m_active; } }
 
@@ -115,14 +106,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(string type)
-        {
-            Use();
-            foreach (var c in components)
-                if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-
         internal Component FindOwn(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return type.IsInstanceOfType(m_transform) ? m_transform : null;
@@ -145,72 +128,25 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
+        public T GetComponentInChildren<T>()
         {
             Use();
-            var list = new List<Component>();
-            foreach (var c in components)
-                if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
+            var c = FindInChildren(this, typeof(T));
+            if (ReferenceEquals(c, null) && lookupMade && CanAdd(typeof(T))) c = AddComponent(typeof(T));
+            return (T)(object)c;
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
+        static Component FindInChildren(GameObject g, Type type)
         {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            Use();
-            var c = FindInChildren(this, type, includeInactive);
-            if (ReferenceEquals(c, null) && lookupMade && CanAdd(type)) c = AddComponent(type);
-            return c;
-        }
-
-        static Component FindInChildren(GameObject g, Type type, bool includeInactive)
-        {
-            if (!includeInactive && !g.ActiveInHierarchy && !g.isTemplate) return null;
+            if (!g.ActiveInHierarchy && !g.isTemplate) return null;
             var c = g.FindOwn(type);
             if (!ReferenceEquals(c, null)) return c;
             foreach (var child in g.m_transform.children.ToArray())
             {
-                c = FindInChildren(child.go, type, includeInactive);
+                c = FindInChildren(child.go, type);
                 if (!ReferenceEquals(c, null)) return c;
             }
             return null;
-        }
-
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            Use();
-            var list = new List<T>();
-            Collect(this, list, includeInactive);
-            return list.ToArray();
-        }
-
-        static void Collect<T>(GameObject g, List<T> list, bool includeInactive)
-        {
-            if (!includeInactive && !g.ActiveInHierarchy && !g.isTemplate) return;
-            foreach (var c in g.components)
-                if (!c.destroyed && c is T t) list.Add(t);
-            foreach (var child in g.m_transform.children) Collect(child.go, list, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            Use();
-            for (var g = this; !ReferenceEquals(g, null); g = g.m_transform.m_parent?.go)
-            {
-                var c = g.FindOwn(typeof(T));
-                if (!ReferenceEquals(c, null)) return (T)(object)c;
-            }
-            return default(T);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -224,24 +160,13 @@ namespace UnityEngine
             return c;
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        /// <summary>Calls the method on each behaviour of this object that has one (the engine's own
+        /// messages: animation events, OnRectTransformDimensionsChange).</summary>
+        internal void SendMessage(string methodName)
         {
-            Use();
-            bool any = false;
             foreach (var c in components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed)
-                    any |= World.InvokeMessage(mb, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                if (c is MonoBehaviour mb && !mb.destroyed) World.InvokeMessage(mb, methodName);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string name) { return World.Find(name); }
     }

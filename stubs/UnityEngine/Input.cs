@@ -16,31 +16,12 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325, Mouse3 = 326, Mouse4 = 327, Mouse5 = 328, Mouse6 = 329
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
-    }
-
     public static class Input
     {
         public static Vector3 mousePosition { get { return InputState.pointer; } }
-        public static bool GetMouseButton(int button) { return button == 0 && InputState.pressed; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && InputState.pressedDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && InputState.pressedUp; }
-        public static bool GetKey(KeyCode key) { return IsMouse(key) ? GetMouseButton(key - KeyCode.Mouse0) : InputState.held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return IsMouse(key) ? GetMouseButtonDown(key - KeyCode.Mouse0) : InputState.down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return IsMouse(key) ? GetMouseButtonUp(key - KeyCode.Mouse0) : InputState.up.Contains(key); }
-        public static bool anyKey { get { return InputState.held.Count > 0 || InputState.pressed; } }
-        public static bool anyKeyDown { get { return InputState.down.Count > 0 || InputState.pressedDown; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
-        public static bool touchSupported { get { return false; } }
-        public static bool multiTouchEnabled { get; set; }
 
         static bool IsMouse(KeyCode k) { return k >= KeyCode.Mouse0 && k <= KeyCode.Mouse6; }
     }
@@ -53,7 +34,6 @@ namespace StandIn
         internal static UnityEngine.Vector2 pointer;
         internal static bool pressed, pressedDown, pressedUp, wasPressed;
         internal static HashSet<UnityEngine.KeyCode> pending = new HashSet<UnityEngine.KeyCode>();
-        internal static HashSet<UnityEngine.KeyCode> down = new HashSet<UnityEngine.KeyCode>();
         internal static HashSet<UnityEngine.KeyCode> held = new HashSet<UnityEngine.KeyCode>();
         internal static HashSet<UnityEngine.KeyCode> up = new HashSet<UnityEngine.KeyCode>();
 
@@ -61,10 +41,10 @@ namespace StandIn
         {
             pointer = default(UnityEngine.Vector2);
             pressed = pressedDown = pressedUp = wasPressed = false;
-            pending.Clear(); down.Clear(); held.Clear(); up.Clear();
+            pending.Clear(); held.Clear(); up.Clear();
         }
 
-        /// <summary>Edges of this frame: keys pressed since the last frame go down, keys down last frame go up.</summary>
+        /// <summary>Edges of this frame: keys pressed since the last frame are held, keys held last frame go up.</summary>
         internal static void BeginFrame()
         {
             pressedDown = pressed && !wasPressed;
@@ -72,7 +52,6 @@ namespace StandIn
             wasPressed = pressed;
             up = new HashSet<UnityEngine.KeyCode>(held);
             up.ExceptWith(pending);
-            down = new HashSet<UnityEngine.KeyCode>(pending);
             held = new HashSet<UnityEngine.KeyCode>(pending);
             pending.Clear();
         }

@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool destroyed;
         internal string m_name = "";
 
-        public Object() { }
-
         public virtual string name { get { return m_name; } set { m_name = value; } }
 
         internal virtual bool IsNullLike { get { return destroyed; } }
@@ -30,8 +28,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return o != null; }
-
         public override bool Equals(object other) { return other is Object o ? this == o : (other == null && IsNullLike); }
 
         public override int GetHashCode() { return instanceId; }
@@ -46,34 +42,19 @@ namespace UnityEngine
             World.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) World.DestroyNow(obj); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (!ReferenceEquals(go, null)) World.MoveToPersistent(go);
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-
-        public static Object Instantiate(Object original) { return Instantiate(original, null); }
-
-        public static Object Instantiate(Object original, Transform parent)
+        /// <summary>Copies a GameObject's tree (the game instantiates prefabs only).</summary>
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is GameObject go) return World.Clone(go, parent);
-            if (original is Component c)
-            {
-                var copy = World.Clone(c.gameObject, parent);
-                int idx = c.gameObject.components.IndexOf(c);
-                return copy.components[idx];
-            }
-            var o = (Object)original.MemberwiseClone();
-            o.instanceId = ++nextId;
-            o.m_name = original.m_name + "(Clone)";
-            return o;
+            return (T)(Object)World.Clone((GameObject)(Object)original, parent);
         }
     }
 
@@ -81,20 +62,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-    }
-
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception inner) : base(message, inner) { }
     }
 
     public interface ISerializationCallbackReceiver

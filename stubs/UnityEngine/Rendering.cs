@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine's rendering-side types (the engine is not on this machine): textures and
-// sprites (sizes only), Material, Camera, Canvas, CanvasGroup, renderers, ParticleSystem (plays for
+// sprites (sizes only), Material, Camera, Canvas, renderers, ParticleSystem (plays for
 // its duration) and Animator (sends the prefab's animation events after it is enabled).
-using System;
-using System.Collections.Generic;
 using StandIn;
 
 namespace UnityEngine
@@ -14,109 +12,51 @@ namespace UnityEngine
         ETC_RGB4 = 34, ETC2_RGB = 45, ETC2_RGBA1 = 46, ETC2_RGBA8 = 47, ASTC_4x4 = 48, ASTC_6x6 = 50, ASTC_8x8 = 51
     }
 
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-
-    public class Texture : Object
-    {
-        internal int m_width, m_height;
-        public virtual int width { get { return m_width; } set { m_width = value; } }
-        public virtual int height { get { return m_height; } set { m_height = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-    }
-
-    public sealed class Texture2D : Texture
+    public sealed class Texture2D : Object
     {
         Color[] pixels;
-        public TextureFormat format { get; private set; }
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        public int width { get; }
+        public int height { get; }
+        public TextureFormat format { get { return TextureFormat.RGBA32; } }
+
+        public void SetPixel(int x, int y, Color color)
         {
-            m_width = width; m_height = height; format = textureFormat;
+            if (pixels == null) pixels = new Color[width * height];
+            if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
         }
 
-        Color[] Pixels { get { return pixels ?? (pixels = new Color[Math.Max(0, m_width * m_height)]); } }
-
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_width && y < m_height) Pixels[y * m_width + x] = color; }
-        public Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < m_width && y < m_height ? Pixels[y * m_width + x] : Color.clear; }
-        public void SetPixels(Color[] colors) { Array.Copy(colors, Pixels, Math.Min(colors.Length, Pixels.Length)); }
-        public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
     }
 
     public sealed class Sprite : Object
     {
         public Rect rect { get; private set; }
         public Texture2D texture { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return Create(texture, rect, pivot, 100f);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, m_name = texture != null ? texture.m_name : "" };
+            return new Sprite { texture = texture, rect = rect, m_name = texture.m_name };
         }
     }
 
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size * 0.5f; } }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { m_name = name }; }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
-    }
-
-    public class Material : Object
-    {
-        readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-        public Material(Shader shader) { this.shader = shader; m_name = shader != null ? shader.m_name : ""; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; foreach (var p in source.props) props[p.Key] = p.Value; }
-        public void SetFloat(string name, float value) { props[name] = value; }
-        public float GetFloat(string name) { return props.TryGetValue(name, out var v) && v is float f ? f : 0f; }
-        public void SetColor(string name, Color value) { props[name] = value; }
-        public Color GetColor(string name) { return props.TryGetValue(name, out var v) && v is Color c ? c : Color.clear; }
-        public void SetTexture(string name, Texture value) { props[name] = value; }
-        public void SetVector(string name, Vector4 value) { props[name] = value; }
-        public void SetInt(string name, int value) { props[name] = value; }
-        public bool HasProperty(string name) { return true; }
-    }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
+    public class Material : Object { }
 
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public Color backgroundColor { get; set; } = Color.black;
-        public float depth { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
-        /// <summary>The first enabled camera on an active object tagged MainCamera (or named "Main Camera").</summary>
+        /// <summary>The first enabled camera on an active object named "Main Camera".</summary>
         public static Camera main
         {
             get
             {
                 foreach (var s in World.LoadedScenes())
-                    foreach (var g in World.AllObjects(s, false))
-                        if (g.ActiveInHierarchy && (g.tag == "MainCamera" || g.m_name == "Main Camera"))
+                    foreach (var g in World.AllObjects(s))
+                        if (g.ActiveInHierarchy && g.m_name == "Main Camera")
                         {
                             var c = (Camera)g.FindOwn(typeof(Camera));
                             if (c != null && c.m_enabled) return c;
@@ -131,66 +71,32 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public bool overrideSorting { get; set; }
-        public float planeDistance { get; set; } = 100f;
-        public float scaleFactor { get; set; } = 1f;
     }
 
-    public sealed class CanvasRenderer : Component
-    {
-        public bool cullTransparentMesh { get; set; }
-    }
+    public sealed class CanvasRenderer : Component { }
 
-    public sealed class CanvasGroup : Behaviour
+    public sealed class ParticleSystemRenderer : Component
     {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-    }
-
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public Material material { get; set; }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
 
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
-
-    public sealed class ParticleSystemRenderer : Renderer { }
-
+    /// <summary>Plays for its duration (1 s: the prefabs carry no particle data) from Play.</summary>
     public sealed class ParticleSystem : Component
     {
-        internal float m_duration = 1f;
-        internal bool m_loop;
         float playStart = -1f;
 
         public struct MainModule
         {
-            internal ParticleSystem ps;
-            public float duration { get { return ps.m_duration; } set { ps.m_duration = value; } }
-            public bool loop { get { return ps.m_loop; } set { ps.m_loop = value; } }
+            public float duration { get { return 1f; } }
         }
 
-        public MainModule main { get { return new MainModule { ps = this }; } }
+        public MainModule main { get { return new MainModule(); } }
 
-        public bool isPlaying { get { return playStart >= 0 && (m_loop || World.time - playStart < m_duration); } }
-        public bool isStopped { get { return !isPlaying; } }
+        public bool isPlaying { get { return playStart >= 0 && World.time - playStart < main.duration; } }
 
         public void Play() { playStart = World.time; }
-        public void Play(bool withChildren) { Play(); }
-        public void Stop() { playStart = -1f; }
-        public void Stop(bool withChildren) { Stop(); }
-        public void Clear() { }
     }
 
     /// <summary>Plays no clips; sends the prefab's animation events (SendMessage to the root) when
@@ -200,8 +106,6 @@ namespace UnityEngine
         float startTime;
         int fired;
         bool running;
-
-        public float speed { get; set; } = 1f;
 
         internal override void OnEnabledChanged()
         {
@@ -226,24 +130,16 @@ namespace UnityEngine
             while (running && fired < events.Count && events[fired].time <= elapsed + 1e-4f)
             {
                 var e = events[fired++];
-                root.SendMessage(e.method, SendMessageOptions.DontRequireReceiver);
+                root.SendMessage(e.method);
             }
         }
-
-        public void Play(string stateName) { Restart(); }
-        public void SetTrigger(string name) { }
-        public void SetBool(string name, bool value) { }
-        public void SetInteger(string name, int value) { }
-        public void SetFloat(string name, float value) { }
     }
 
     public class TextAsset : Object
     {
-        internal byte[] m_bytes;
+        readonly byte[] m_bytes;
         string m_text;
 
-        public TextAsset() { m_bytes = new byte[0]; }
-        public TextAsset(string text) { m_text = text; m_bytes = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(string name, byte[] bytes) { m_name = name; m_bytes = bytes; }
 
         public string text
@@ -258,8 +154,6 @@ namespace UnityEngine
                 return m_text;
             }
         }
-
-        public byte[] bytes { get { return m_bytes; } }
 
         public override string ToString() { return text; }
     }

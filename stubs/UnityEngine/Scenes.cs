@@ -16,11 +16,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
 
         public string name { get { return data?.name; } }
-        public int handle { get { return data?.handle ?? 0; } }
-        public int buildIndex { get { return -1; } }
-        public bool isLoaded { get { return data != null && data.loaded; } }
-        public string path { get { return data == null ? "" : "Assets/Scenes/" + data.name + ".unity"; } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public bool IsValid() { return data != null && data.loaded; }
 
         /// <summary>The root objects (objects made by a lookup only once used).</summary>
@@ -29,21 +24,14 @@ namespace UnityEngine.SceneManagement
             if (data == null) return new GameObject[0];
             return data.roots.Where(r => !r.destroyed && (!r.lookupMade || r.used)).ToArray();
         }
-
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
-        public override bool Equals(object o) { return o is Scene s && s.data == data; }
-        public override int GetHashCode() { return handle; }
-        public override string ToString() { return name ?? "(invalid scene)"; }
     }
 
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        internal static void ClearHandlers() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
+        internal static void ClearHandlers() { sceneLoaded = null; sceneUnloaded = null; }
 
         internal static void RaiseLoaded(Scene s, LoadSceneMode mode)
         {
@@ -61,17 +49,6 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount { get { return World.scenes.Count(s => s.loaded); } }
 
-        public static Scene GetSceneAt(int index) { return new Scene(World.scenes.Where(s => s.loaded).ElementAt(index)); }
-
-        public static Scene GetActiveScene() { return new Scene(World.activeScene != null && World.activeScene.loaded ? World.activeScene : null); }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.IsValid()) return false;
-            World.activeScene = scene.data;
-            return true;
-        }
-
         public static Scene GetSceneByName(string name)
         {
             return new Scene(World.scenes.FirstOrDefault(s => s.loaded && s.name == name));
@@ -80,11 +57,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode) { World.QueueLoad(sceneName, mode); }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            return World.QueueLoad(sceneName, mode);
-        }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
@@ -95,11 +67,6 @@ namespace UnityEngine.SceneManagement
                 return null;
             }
             return World.QueueUnload(s);
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            return scene.IsValid() ? World.QueueUnload(scene.data) : null;
         }
     }
 }

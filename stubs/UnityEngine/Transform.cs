@@ -1,13 +1,12 @@
 // Stand-in for UnityEngine's Transform and RectTransform (the engine is not on this machine): the
 // object tree (parent, children, sibling order, Find), local position/scale/rotation and the UI
 // rectangle (sizeDelta, anchors, pivot, rect).
-using System.Collections;
 using System.Collections.Generic;
 using StandIn;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -15,16 +14,6 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
         public Vector3 localEulerAngles { get; set; }
-
-        public Quaternion localRotation
-        {
-            get { return Quaternion.Euler(localEulerAngles); }
-            set { localEulerAngles = value.eulerAngles; }
-        }
-
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 
         public Vector3 lossyScale
         {
@@ -43,13 +32,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform parent
-        {
-            get { return m_parent; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root { get { var t = this; while (!ReferenceEquals(t.m_parent, null)) t = t.m_parent; return t; } }
+        public Transform parent { get { return m_parent; } }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -70,36 +53,18 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
-        /// <summary>A direct child by name, or a path "A/B". Below an object a scene holds, a missing child is made.</summary>
+        /// <summary>A direct child by name. Below an object a scene holds, a missing child is made.</summary>
         public Transform Find(string n)
         {
-            var t = this;
-            foreach (var part in n.Split('/'))
-            {
-                if (part.Length == 0) continue;
-                Transform found = null;
-                foreach (var c in t.children)
-                    if (!c.go.destroyed && c.go.m_name == part) { found = c; break; }
-                if (ReferenceEquals(found, null))
-                {
-                    if (!t.go.sceneAuthored) return null;
-                    found = World.MakePlaceholder(part, t.go.sceneData, t).m_transform;
-                    found.go.used = true;
-                }
-                t = found;
-            }
-            return t;
+            foreach (var c in children)
+                if (!c.go.destroyed && c.go.m_name == n) return c;
+            if (!go.sceneAuthored) return null;
+            var made = World.MakePlaceholder(n, go.sceneData, this);
+            made.used = true;
+            return made.m_transform;
         }
 
-        public bool IsChildOf(Transform p) { for (var t = this; !ReferenceEquals(t, null); t = t.m_parent) if (t == p) return true; return false; }
-
-        public int GetSiblingIndex()
-        {
-            if (!ReferenceEquals(m_parent, null)) return m_parent.children.IndexOf(this);
-            return go.sceneData != null ? go.sceneData.roots.IndexOf(go) : 0;
-        }
-
-        public void SetSiblingIndex(int index)
+        void SetSiblingIndex(int index)
         {
             if (!ReferenceEquals(m_parent, null)) Move(m_parent.children, this, index);
             else if (go.sceneData != null) Move(go.sceneData.roots, go, index);
@@ -114,8 +79,6 @@ namespace UnityEngine
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 
     public sealed class RectTransform : Transform
@@ -133,7 +96,7 @@ namespace UnityEngine
             {
                 if (m_sizeDelta == value) return;
                 m_sizeDelta = value;
-                if (!ReferenceEquals(go, null)) go.SendMessage("OnRectTransformDimensionsChange", SendMessageOptions.DontRequireReceiver);
+                if (!ReferenceEquals(go, null)) go.SendMessage("OnRectTransformDimensionsChange");
             }
         }
 
@@ -145,10 +108,6 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        public Vector2 offsetMin { get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); } }
-
-        public Vector2 offsetMax { get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); } }
-
         public Rect rect
         {
             get
@@ -158,15 +117,5 @@ namespace UnityEngine
                 return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
             }
         }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var s = sizeDelta;
-            var r = rect.size;
-            if (axis == Axis.Horizontal) s.x += size - r.x; else s.y += size - r.y;
-            sizeDelta = s;
-        }
-
-        public enum Axis { Horizontal = 0, Vertical = 1 }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -17,7 +15,7 @@ namespace CalbeTia.NovelEngine
         public static string[][] LoadStory(int charId, int storyId)
         {
             var asset = MasterEx.Story.I.Load<TextAsset>(new string[] { charId.ToString(), storyId.ToString() });
-            return SplitRows(asset.text).ToArray();
+            return CalbeTia.Text.Loader.SplitRows(asset.text).ToArray();
         }
 
         /// <summary>
@@ -29,25 +27,6 @@ namespace CalbeTia.NovelEngine
             var prefix = string.Format("{0:D3}_", charId);
             var rows = CalbeTia.Text.Loader.IndexedTab("data", "gallery", 0);
             return rows.Keys.Where(key => key.StartsWith(prefix)).ToArray();
-        }
-
-        /// <summary>
-        /// Splits a tab-separated table into rows; blank lines and lines starting with '#' are
-        /// skipped.
-        /// </summary>
-        public static List<string[]> SplitRows(string text)
-        {
-            var rows = new List<string[]>();
-            foreach (var line in text.Split('\n'))
-            {
-                var row = line.TrimEnd('\r');
-                if (row.Length == 0 || row.StartsWith("#"))
-                {
-                    continue;
-                }
-                rows.Add(row.Split('\t'));
-            }
-            return rows;
         }
     }
 }

@@ -48,7 +48,7 @@ namespace CalbeTia.Social
                 }
                 if (!string.IsNullOrEmpty(result.Error))
                 {
-                    onError(this, new SocialEventArgs(result.Error));
+                    onError(this, new SocialEventArgs());
                     return;
                 }
                 onResult(FB.IsLoggedIn);

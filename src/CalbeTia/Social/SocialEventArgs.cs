@@ -7,14 +7,5 @@ namespace CalbeTia.Social
     /// </summary>
     public class SocialEventArgs : EventArgs
     {
-        /// <summary>
-        /// エラー内容（キャンセル時は空）
-        /// </summary>
-        public string message;
-
-        public SocialEventArgs(string message = "")
-        {
-            this.message = message;
-        }
     }
 }

@@ -30,7 +30,22 @@ namespace CalbeTia.Text
             }
 
             data = new Dictionary<string, string[]>();
-            var text = AssetBundleManager.LoadAsset<TextAsset>(assetBundle, assetName).text;
+            foreach (var columns in SplitRows(AssetBundleManager.LoadAsset<TextAsset>(assetBundle, assetName).text))
+            {
+                data[columns[keyColumn]] = columns;
+            }
+            loaded[key] = data;
+            return data;
+        }
+
+        /// <summary>
+        /// タブ区切りのテキストを行ごとの列に分ける
+        /// 空行と # で始まる行は読み飛ばす
+        /// </summary>
+        /// <param name="text">テキスト</param>
+        public static List<string[]> SplitRows(string text)
+        {
+            var rows = new List<string[]>();
             foreach (var line in text.Split('\n'))
             {
                 var row = line.TrimEnd('\r');
@@ -38,11 +53,9 @@ namespace CalbeTia.Text
                 {
                     continue;
                 }
-                var columns = row.Split('\t');
-                data[columns[keyColumn]] = columns;
+                rows.Add(row.Split('\t'));
             }
-            loaded[key] = data;
-            return data;
+            return rows;
         }
     }
 }

@@ -57,15 +57,12 @@ namespace CalbeTia.UI
             root.GetComponent<Canvas>().sortingOrder = SORTING_ORDER;
             root.GetComponent<Image>().color = new Color(0, 0, 0, 0.5f);
 
-            CreateText(root, "DialogTitle", title).SetActive(!string.IsNullOrEmpty(title));
-            CreateText(root, "DialogMessage", message);
+            ViewBase.CreateText(root, "DialogTitle", title).SetActive(!string.IsNullOrEmpty(title));
+            ViewBase.CreateText(root, "DialogMessage", message);
             for (var i = 0; i < buttons.Length; i++)
             {
                 var button = buttons[i];
-                var obj = new GameObject("DialogButton" + (i + 1), typeof(RectTransform), typeof(Image), typeof(Button));
-                obj.transform.SetParent(root.transform, false);
-                CreateText(obj, "Text", button.label);
-                obj.GetComponent<Button>().onClick.AddListener(() =>
+                var obj = ViewBase.CreateButton(root, "DialogButton" + (i + 1), () =>
                 {
                     Close();
                     if (button.onClick != null)
@@ -73,6 +70,7 @@ namespace CalbeTia.UI
                         button.onClick();
                     }
                 });
+                ViewBase.CreateText(obj, "Text", button.label);
             }
         }
 
@@ -86,14 +84,6 @@ namespace CalbeTia.UI
                 GameObject.Destroy(root);
             }
             root = null;
-        }
-
-        static GameObject CreateText(GameObject parent, string name, string text)
-        {
-            var obj = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Text));
-            obj.transform.SetParent(parent.transform, false);
-            obj.GetComponent<UnityEngine.UI.Text>().text = text;
-            return obj;
         }
     }
 }

@@ -27,7 +27,7 @@ namespace CalbeTia.NovelEngine.MasterEx
         public static List<string[]> Load(int charId, int storyId, int scenarioId)
         {
             var asset = I.Load<TextAsset>(new string[] { charId.ToString(), storyId.ToString(), scenarioId.ToString() });
-            return Master.SplitRows(asset.text);
+            return CalbeTia.Text.Loader.SplitRows(asset.text);
         }
     }
 }
