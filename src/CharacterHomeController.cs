@@ -34,6 +34,7 @@ public class CharacterHomeController : ControllerBase<CharacterHomeModel, Charac
 		if(CharacterHomeModel.shareDialogFlg)
 		{
 			ShareDialogModel.mode = ShareDialogModel.MODE_ALL;
+			ShareDialogModel.purchaseId = CharacterHomeModel.getTargetPurchaseId (purchaseScenarioid)[0];
 			SceneManager.LoadScene ("ShareDialog", false, LoadSceneMode.Additive);
 			CharacterHomeModel.shareDialogFlg = false;
 		}

@@ -71,32 +71,37 @@ public class NovelEngineTests
     }
 
     [Theory]
-    [InlineData(2, false)]
-    [InlineData(2, true)]
-    [InlineData(3, false)]
-    public void ChapterEndLeadsOnByGoods(int scenario, bool goods)
+    [InlineData(1, 1, false, "第1話 ベストエンド (Best End)")]
+    [InlineData(1, 1, true, "第1話 ベストエンド (Best End)")]
+    [InlineData(1, 2, false, "第1話 ノーマルエンド")]
+    [InlineData(3, 0, true, "第3話")]
+    [InlineData(3, 0, false, "第3話")]
+    public void ChapterEndLeadsOnByGoods(int scenario, int choice, bool goods, string end)
     {
         Boot(string.Empty);
         if (goods) UserData.global.AddGoods("story_01_01");
-        var o = Run(1, scenario, 0, "wait 5\n" + Taps(1) + "click BranchButton1\n" + Taps(1) + "wait 5\n" + Taps(2) + "wait 10\n");
-        Assert.Equal(scenario == 3 || goods, o.Contains("ChapterText: \"第3話 ベストエンド (Best End)\""));
-        Assert.Equal(scenario == 3 || goods, o.Contains("TextJpn: \"おわり\""));
-        Assert.Contains("scene loaded: CharacterHome", o);
-        // after a best ending the normal ending opens when the goods open it, else the share dialog offers it
-        Assert.Equal(scenario == 3, o.Contains("scene loaded: ShareDialog"));
-        Assert.Equal(goods, UserData.game.Character(1).Story(1).Scenario(4).status == ScenarioProgress.OPEN);
+        var toEnd = "wait 5\n" + Taps(3) + "wait 10\n";
+        CharacterHomeModel.charId = 1;
+        var o = scenario == 3 ? Run(1, 3, 0, "wait 5\n" + Taps(2) + toEnd)
+            : TestWorld.Play("click FirstEpisodeButton\nclick Chapter1\nclick DialogButton2\nwait 5\n" + Taps(5) + "click BranchButton" + choice + "\n" + Taps(2) + toEnd, "CharacterHome");
+        Assert.Equal(scenario == 1 || goods, o.Contains("ChapterText: \"" + end + "\""));
+        Assert.Equal(scenario == 1 || goods, o.Contains("TextJpn: \"おわり\""));
+        Assert.Contains("scene loaded: CharacterHome", o.Substring(o.LastIndexOf("Scenario Play Complete")));
+        // after a best ending chapter 3 opens when the goods open it, else the share dialog offers them
+        Assert.Equal(choice == 1 && !goods, o.Contains("scene loaded: ShareDialog") && o.Contains("ItemNameText: \"葵ストーリー 第2話・第3話\""));
+        Assert.Equal(choice == 1 && goods, UserData.game.Character(1).Story(1).Scenario(3).status == ScenarioProgress.OPEN);
     }
 
     [Fact]
     public void ControlsDrivePlayback()
     {
         var o = Start(1, 1, 0, "wait 5\n" + Taps(1) + "click LanguageButton\nclick LanguageButton\nswipe up\nclick BackButton\nswipe down\nclick BackButton\n" +
-            "click HomeButton\nclick ContinueButton\nswipe left\n" + Taps(1) + "swipe right\nclick AutoButton\nwait 3\n");
+            "click HomeButton\nclick ContinueButton\nswipe left\n" + Taps(1) + "swipe right\nclick AutoButton\nwait 5\n");
         InOrder(o, "TextBox: \"はじめまして、葵さん。\"", "TextBox: \"Nice to meet", "TextBox: \"はじめまして、葵さん。\"",
             "scene loaded: ScenarioLog", "scene unloaded: ScenarioLog", "scene loaded: Option", "scene unloaded: Option", "scene loaded: Home",
             "scene loaded: ScenarioMain", "TextBox: \"はじめまして、葵さん。\"", "TextBox: \"こんにちは、タロウさん。\"",
             "> swipe right", "TextBox: \"はじめまして、葵さん。\"", "> click AutoButton", "\"AUTO\"",
-            "TextBox: \"はじめまして、葵さん。よろしくお願いします。\"", "Scenario Play Complete");
+            "TextBox: \"はじめまして、葵さん。よろしくお願いします。\"", "TextBox: \"約束してくれますか？\"", "BranchButton1: \"もちろん\"");
         var forward = o.Substring(o.IndexOf("> swipe right"), o.IndexOf("> click AutoButton") - o.IndexOf("> swipe right"));
         Assert.DoesNotContain("よろしく", forward);
     }
@@ -137,15 +142,15 @@ public class NovelEngineTests
     }
 
     [Theory]
-    [InlineData(1, 10, 3, "うれしい！")]
-    [InlineData(2, 0, 4, "……そうですか。")]
+    [InlineData(1, 10, 2, "うれしい！")]
+    [InlineData(2, 0, 5, "……そうですか。")]
     public void BranchAddsPointsAndPicksNextChapter(int choice, int points, int next, string text)
     {
-        Start(1, 2, 0, "wait 5\n" + Taps(1) + "click BranchButton" + choice + "\n");
+        Start(1, 1, 0, "wait 5\n" + Taps(5) + "click BranchButton" + choice + "\n");
         var ctx = NovelManager.Context;
         Assert.Equal(points, ctx.uppedFriendly);
         Assert.Equal(points, ctx.Story.GetFriendly());
-        Assert.Equal(next, Story.Get(1, 1, 2).Next(ctx.Story.GetFriendly()));
+        Assert.Equal(next, Story.Get(1, 1, 1).Next(ctx.Story.GetFriendly()));
         Assert.Equal(text, Shown());
     }
 

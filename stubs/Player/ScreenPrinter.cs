@@ -1,6 +1,6 @@
 // Part of the console player (the host's part, standing in for the Unity player's screen): prints
 // what the screen shows, one line an active object that shows something (text, sprite, button,
-// input, slider, toggle, dropdown, web view, playing audio and particles, the dialog), indented below the nearest shown parent;
+// input, slider, dropdown, web view, playing audio and particles, the dialog), indented below the nearest shown parent;
 // and finds an active object by name for the commands (latest scene first).
 using System.Collections.Generic;
 using System.Globalization;
@@ -76,12 +76,14 @@ namespace StandIn.Player
                 else if (c is Image)
                 {
                     var sprite = ((Image)c).sprite;
+                    var color = ((Image)c).color;
                     if (sprite != null) sb.Append(" sprite=" + sprite.name);
+                    // A plain coloured panel (a fade, the ending's black screen) shows its colour.
+                    else if (color.a > 0 && !color.Equals(Color.white)) sb.Append(" color=" + color);
                 }
                 else if (c is Button) sb.Append(((Button)c).interactable ? " [button]" : " [button, not interactable]");
                 else if (c is InputField) sb.Append(" input=\"" + Escape(((InputField)c).text) + "\"" + (((InputField)c).interactable ? "" : " (not interactable)"));
                 else if (c is Slider) sb.Append(" slider=" + ((Slider)c).value.ToString("0.###", CultureInfo.InvariantCulture));
-                else if (c is Toggle) sb.Append(" toggle=" + (((Toggle)c).isOn ? "on" : "off"));
                 else if (c is Dropdown)
                 {
                     var dd = (Dropdown)c;

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI (the engine is not on this machine): Graphic/Image/Text, Selectable/
-// Button/Toggle/Slider/InputField/Dropdown, ScrollRect, CanvasScaler, GraphicRaycaster, and the
+// Button/Slider/InputField/Dropdown, ScrollRect, CanvasScaler, GraphicRaycaster, and the
 // text measurement (TextGenerator) they use. No drawing: the state is kept for the code to read.
 using System;
 using System.Collections.Generic;
@@ -79,12 +79,6 @@ namespace UnityEngine.UI
             try { onClick.Invoke(); }
             catch (Exception e) { Debug.LogException(e); }
         }
-    }
-
-    /// <summary>The game makes none; the player's screen dump names it.</summary>
-    public class Toggle : Selectable
-    {
-        public bool isOn { get; }
     }
 
     public class Slider : Selectable
