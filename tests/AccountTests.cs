@@ -8,7 +8,7 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static StoreTests;
+using static TestWorld;
 
 public class AccountTests
 {

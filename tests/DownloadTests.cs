@@ -41,9 +41,7 @@ public class DownloadTests : IDisposable
             Assert.Equal(File.ReadAllBytes(f), File.ReadAllBytes(AppConfig.assetBundlePath + f.Substring(TestWorld.Bundles.Length)));
         UserData.SaveGlobal();
         Age();
-        Engine.Reset();
-        AssetBundleManager.Destory();
-        TestBootstrap.Forget();
+        TestWorld.Restart();
         output = TestWorld.Play("click StartButton", "Initialize", Host);
         Assert.Equal("asset_list.json", Written());
         Assert.Contains("-- scene loaded: Eula", output);

@@ -2,16 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using CalbeTia;
 using Xunit;
+using static TestWorld;
 
 public class GalleryTests
 {
-    static string Screen(string o) { return o.Substring(o.LastIndexOf("== screen")); }
-
     static void Home(params string[] steelIds)
     {
-        TestWorld.Installed();
-        TestWorld.Play("", "Home");
-        UserData.global.userName = "Taro";
+        TestWorld.Home("Taro");
         UserData.global.character[2].steelId = steelIds.ToList();
         GalleryModel.fromHome = false;
     }

@@ -14,9 +14,7 @@ public class NovelEngineTests
 
     static string Boot(string script)
     {
-        TestWorld.Installed();
-        TestWorld.Play("", "Home");
-        UserData.global.userName = "タロウ";
+        TestWorld.Home("タロウ");
         return TestWorld.Play(script, null).Replace("\\n", "");
     }
 

@@ -4,11 +4,10 @@ using CalbeTia;
 using CalbeTia.NovelEngine;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class SaveLoadTests
 {
-    static string Screen(string o) { return o.Substring(o.LastIndexOf("== screen")); }
-
     /// <summary>The lines the log lists, by their HistoryNode names.</summary>
     static string[] Nodes(string screen)
     {
@@ -18,9 +17,7 @@ public class SaveLoadTests
     // The prologue in English with the player named Taro, played on for taps lines.
     static string Prologue(int taps)
     {
-        TestWorld.Installed();
-        TestWorld.Play("", "Home");
-        UserData.global.userName = "Taro";
+        TestWorld.Home("Taro");
         UserData.global.mainLanguage = UserData.global.currentLanguage = SystemLanguage.English;
         return TestWorld.Play("click PrologueButton\nwait 5\n" + string.Concat(Enumerable.Repeat("tap TapScreen\nwait 2\n", taps)), null);
     }

@@ -6,7 +6,7 @@ using CalbeTia.NovelEngine;
 using StandIn;
 using UnityEngine;
 using Xunit;
-using static StoreTests;
+using static TestWorld;
 using SceneManager = CalbeTia.SceneManager;
 
 public class ScreensTests

@@ -4,22 +4,11 @@ using CalbeTia;
 using CalbeTia.NovelEngine;
 using CalbeTia.NovelEngine.Data;
 using CalbeTia.Social;
-using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class StoreTests
 {
-    internal static string Jp(string id) { return Localization.GetText(id, SystemLanguage.Japanese); }
-
-    /// <summary>What the player printed for one command (the first one given so).</summary>
-    internal static string At(string o, string cmd)
-    {
-        var i = o.IndexOf("> " + cmd + "\n");
-        Assert.True(i >= 0, cmd);
-        var j = o.IndexOf("\n> ", i + 2);
-        return j < 0 ? o.Substring(i) : o.Substring(i, j - i);
-    }
-
     static void Boot(int charId)
     {
         TestWorld.Installed();

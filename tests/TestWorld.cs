@@ -47,13 +47,19 @@ public static class TestWorld
             BundleBuilder.Build(Assets, Bundles);
             built = true;
         }
-        Engine.Reset();
+        Restart();
         Settings.dataPath = AppDomain.CurrentDomain.BaseDirectory;
         Settings.persistentDataPath = Path.Combine(root, "persistent");
         if (Directory.Exists(Settings.persistentDataPath)) Directory.Delete(Settings.persistentDataPath, true);
         Settings.systemLanguage = SystemLanguage.Japanese;
         Settings.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Settings.platform = RuntimePlatform.Android;
+    }
+
+    /// <summary>The same device started again: the engine reset, no bundle loaded, the game not booted yet.</summary>
+    public static void Restart()
+    {
+        Engine.Reset();
         AssetBundleManager.Destory();
         TestBootstrap.Forget();
     }
@@ -90,6 +96,29 @@ public static class TestWorld
         player.Run(new StringReader(script), output);
         return output.ToString();
     }
+
+    /// <summary>An installed device booted to Home, the player named userName.</summary>
+    public static void Home(string userName)
+    {
+        Installed();
+        Play("", "Home");
+        UserData.global.userName = userName;
+    }
+
+    /// <summary>What the player printed for one command (the first one given so).</summary>
+    public static string At(string o, string cmd)
+    {
+        var i = o.IndexOf("> " + cmd + "\n");
+        Assert.True(i >= 0, cmd);
+        var j = o.IndexOf("\n> ", i + 2);
+        return j < 0 ? o.Substring(i) : o.Substring(i, j - i);
+    }
+
+    /// <summary>The last screen the player showed.</summary>
+    public static string Screen(string o) { return o.Substring(o.LastIndexOf("== screen")); }
+
+    /// <summary>A text of the text table in Japanese.</summary>
+    public static string Jp(string id) { return Localization.GetText(id, SystemLanguage.Japanese); }
 
     /// <summary>A free port on this machine for an asset server.</summary>
     public static int FreePort()
