@@ -123,10 +123,11 @@ namespace CalbeTia.NovelEngine.Command
         }
 
         /// <summary>
-        /// コマンド実行
+        /// コマンド実行（既定は画面を更新する早送り実行と同じ）
         /// </summary>
         public virtual void CommandExecute()
         {
+            CommandForward(true);
         }
 
         /// <summary>

@@ -6,11 +6,6 @@ namespace CalbeTia.NovelEngine.Command
     /// </summary>
     public class PlayBGM : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             context.current.bgmId = parameters[1];

@@ -84,10 +84,6 @@ namespace CalbeTia.NovelEngine.Command
             return context.labelList[row[1 + System.Math.Max(result, 1)]];
         }
 
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
 
         /// <summary>
         /// 「分岐」を含むコマンドの後は行が進まないので、ラベルの次の行にする（スキップ中は Skip が進める）。
@@ -104,11 +100,6 @@ namespace CalbeTia.NovelEngine.Command
     /// </summary>
     public class Jump : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             context.currentLine = context.labelList[parameters[1]];
@@ -121,11 +112,6 @@ namespace CalbeTia.NovelEngine.Command
     /// </summary>
     public class Jump2 : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             context.currentLine = int.Parse(parameters[1]);
@@ -147,10 +133,6 @@ namespace CalbeTia.NovelEngine.Command
             return context.labelList[friendly >= int.Parse(row[1]) ? row[2] : row[3]];
         }
 
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
 
         public override void CommandForward(bool screenUpdate)
         {

@@ -36,11 +36,6 @@ namespace CalbeTia.NovelEngine.Command
     /// </summary>
     public class ShowCharacter : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             var layer = Character.GetLayer(int.Parse(parameters[1]));
@@ -70,11 +65,6 @@ namespace CalbeTia.NovelEngine.Command
     /// </summary>
     public class UpdateCharacter : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             if (screenUpdate)
@@ -94,11 +84,6 @@ namespace CalbeTia.NovelEngine.Command
     /// </summary>
     public class ShowCutin : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             if (screenUpdate)
@@ -122,11 +107,6 @@ namespace CalbeTia.NovelEngine.Command
     /// </summary>
     public class ShowSheet : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             if (screenUpdate)

@@ -23,11 +23,6 @@ namespace CalbeTia.NovelEngine.Extensions
     /// </summary>
     public class FireEffect : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             context.current.effectFire = true;
@@ -44,11 +39,6 @@ namespace CalbeTia.NovelEngine.Extensions
     /// </summary>
     public class RainEffect : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             context.current.effectRain = parameters;
@@ -64,11 +54,6 @@ namespace CalbeTia.NovelEngine.Extensions
     /// </summary>
     public class SnowEffect : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             context.current.effectSnow = true;
@@ -84,11 +69,6 @@ namespace CalbeTia.NovelEngine.Extensions
     /// </summary>
     public class StopEffect : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             context.current.effectFire = false;
@@ -107,11 +87,6 @@ namespace CalbeTia.NovelEngine.Extensions
     /// </summary>
     public class ShowUIFrame : AbstractCommand
     {
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
-
         public override void CommandForward(bool screenUpdate)
         {
             context.current.showUI = parameters[1] == "1";
@@ -133,10 +108,6 @@ namespace CalbeTia.NovelEngine.Extensions
             isPause = true;
         }
 
-        public override void CommandExecute()
-        {
-            CommandForward(true);
-        }
 
         public override void CommandForward(bool screenUpdate)
         {
