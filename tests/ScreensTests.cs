@@ -30,6 +30,16 @@ public class ScreensTests
         Assert.Contains("-- scene loaded: Title", output);
         Assert.Contains("StartButton", output);
         Assert.Contains("AudioManager: playing=bgm_012 (loop)", output);
+        // A device language with no texts: the Title in English, Start downloads, English preselected.
+        TestWorld.Fresh();
+        Settings.systemLanguage = SystemLanguage.French;
+        var port = FreePort();
+        var server = new StandIn.Player.AssetServer();
+        server.Start(port, Bundles);
+        output = TestWorld.Play("click StartButton", "Initialize", "asset_host=127.0.0.1:" + port);
+        server.Stop();
+        Assert.Contains("StartButton: [button] sprite=StartButton_eng", output);
+        Assert.Contains("EnglishButton: [button, not interactable]", At(output, "click StartButton"));
     }
 
     [Fact]
@@ -96,6 +106,8 @@ public class ScreensTests
         Assert.Contains("-- scene loaded: Help", At(output, "click HelpButton"));
         Assert.Contains("-- scene loaded: ScenarioMain", At(output, "click PrologueButton"));
         Assert.Equal(0, ScenarioMainModel.charId);
+        // Continue before any save: no scenario to go back to.
+        Assert.Contains("-- scene loaded: CharacterSelect", TestWorld.Play("click ContinueButton", "Home"));
     }
 
     [Fact]
@@ -134,8 +146,11 @@ public class ScreensTests
     [Fact]
     public void HelpAndNoticeShowTheLanguagePageAndCloseUnloads()
     {
+        Device(false);
+        var output = TestWorld.Play("click NoticeButton\nclick CloseButton");
+        Assert.Contains("TitleImage: sprite=TitleImage_eng", At(output, "click NoticeButton"));
         Device();
-        var output = TestWorld.Play("click NoticeButton\nclick CloseButton", "Title") + TestWorld.Play("click HelpButton\nclick CloseButton", "Home");
+        output += TestWorld.Play("click HelpButton\nclick CloseButton", "Home");
         Assert.Contains("webview url=https://www.app-site.example/eng/notice.html visible", output);
         Assert.Contains("webview url=https://www.app-site.example/eng/help.html visible", output);
         Assert.Contains("-- scene unloaded: Notice", output);

@@ -67,7 +67,7 @@ namespace CalbeTia {
         void OnContinueButtonClick()
         {
             int charId = UserData.game.latestCharId;
-            if( UserData.game.character.ContainsKey( charId ) == false )
+            if( UserData.game.character.ContainsKey( charId ) == false || UserData.game.character[ charId ].storyId == 0 )
             {
                 Debug.Log("no lastScenario");
                 SceneManager.LoadScene( "CharacterSelect" );

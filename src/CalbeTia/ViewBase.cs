@@ -67,7 +67,7 @@ namespace CalbeTia
             foreach (var item in viewItems)
             {
                 var objects = new GameObject[] { Find(item.objectName) };
-                var suffix = item.localized ? Localization.LangToShort(lang) : string.Empty;
+                var suffix = item.localized ? (Localization.LangToShort(lang) ?? Localization.LangToShort(SystemLanguage.English)) : string.Empty;
                 switch (item.type)
                 {
                     case ViewAssetType.Button:
