@@ -2,7 +2,8 @@
 // next frame, whether syncs fail (a test's setting, or STANDIN_COGNITO_SYNC=fail at start), and the
 // copy of each identity's datasets kept on this machine: one JSON file per identity
 // ({"dataset": {"key": "value"}}) in Directory (STANDIN_COGNITO_DIR at start; by default
-// "standin-cognito" beside persistentDataPath, so another start finds what an earlier one put).
+// "standin-cognito" in this machine's local application data, one service for every data folder,
+// so another start or another device finds what an earlier one put).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,7 +38,7 @@ namespace StandIn
                 name.Append(char.IsLetterOrDigit(c) || c == '.' || c == '-' ? c : '_');
             }
             var folder = string.IsNullOrEmpty(Directory)
-                ? Path.Combine(Path.GetDirectoryName(UnityEngine.Application.persistentDataPath.TrimEnd('/', '\\')), "standin-cognito")
+                ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "standin-cognito")
                 : Directory;
             return Path.Combine(folder, name + ".json");
         }

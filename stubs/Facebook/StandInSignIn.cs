@@ -40,10 +40,10 @@ namespace StandIn
             return userId + "." + Guid.NewGuid().ToString("N");
         }
 
-        /// <summary>The user a token made by MakeToken belongs to (the part before the first '.').</summary>
+        /// <summary>The user a token made by MakeToken belongs to (the part before the last '.').</summary>
         internal static string UserOf(string token)
         {
-            return token.Substring(0, token.IndexOf('.'));
+            return token.Substring(0, token.LastIndexOf('.'));
         }
     }
 

@@ -1,6 +1,7 @@
 // Part of the console player (the host's part, standing in for the Unity player's screen): prints
 // what the screen shows, one line an active object that shows something (text, sprite, button,
-// input, slider, dropdown, web view, playing audio and particles, the dialog), indented below the nearest shown parent;
+// input, slider, dropdown, web view, playing audio and particles, the dialog; an image's scale and position
+// where they are not the defaults), indented below the nearest shown parent;
 // and finds an active object by name for the commands (latest scene first).
 using System.Collections.Generic;
 using System.Globalization;
@@ -80,6 +81,10 @@ namespace StandIn.Player
                     if (sprite != null) sb.Append(" sprite=" + sprite.name);
                     // A plain coloured panel (a fade, the ending's black screen) shows its colour.
                     else if (color.a > 0 && !color.Equals(Color.white)) sb.Append(" color=" + color);
+                    // A sized or moved image (the face viewer's size buttons) shows its scale and position, as printed.
+                    var t = obj.transform;
+                    if (t.localScale.ToString() != Vector3.one.ToString()) sb.Append(" scale=" + t.localScale);
+                    if (t.localPosition.ToString() != Vector3.zero.ToString()) sb.Append(" position=" + t.localPosition);
                 }
                 else if (c is Button) sb.Append(((Button)c).interactable ? " [button]" : " [button, not interactable]");
                 else if (c is InputField) sb.Append(" input=\"" + Escape(((InputField)c).text) + "\"" + (((InputField)c).interactable ? "" : " (not interactable)"));

@@ -19,10 +19,19 @@ namespace UnityEngine
         public void Log(string tag, object message) { Write(LogType.Log, tag + ": " + Text(message)); }
         public void Log(LogType logType, object message) { Write(logType, Text(message)); }
         public void LogWarning(string tag, object message) { Write(LogType.Warning, tag + ": " + Text(message)); }
+        /// <summary>As the engine's console: the innermost exception, then each outer one as "Rethrow as".</summary>
         public void LogException(Exception exception)
         {
-            Application.RaiseLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
+            var inner = exception;
+            var stack = "";
+            for (var e = exception; e != null; inner = e, e = e.InnerException)
+            {
+                stack = (e.InnerException == null ? "" : "\nRethrow as " + Name(e) + "\n") + (e.StackTrace ?? "") + stack;
+            }
+            Application.RaiseLog(Name(inner), stack, LogType.Exception);
         }
+
+        static string Name(Exception e) { return e.GetType().Name + ": " + e.Message; }
 
         void Write(LogType type, string text)
         {
