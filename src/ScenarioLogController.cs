@@ -154,7 +154,7 @@ public class ScenarioLogController : ControllerBase<ScenarioLogModel, ScenarioLo
                     (e) =>
                     {
                         var godId = (PointerEventData)e;
-                        string[] ids = godId.pointerPress.name.Split('-');
+                        string[] ids = item.name.Split('-');
                         // int.Parse throws if the part after '-' is not a number.
                         ScenarioLogModel.line = int.Parse(ids[1]);
                         OnClickBackButton();

@@ -355,14 +355,14 @@ public class ScenarioMainController : ControllerBase<ScenarioMainModel, Scenario
     /// </summary>
     private void DoNextAction()
     {
-        // Character 0 marks story 1, scenario 1 as complete and also loads CharacterIntro. The
-        // code below still runs afterwards for the same character.
+        // Character 0 marks story 1, scenario 1 as complete and goes on to CharacterIntro only.
         if (ScenarioMainModel.charId == 0)
         {
             UserData.game.Character(0).Story(1).Scenario(1).status = ScenarioProgress.COMPLETE;
             CharacterIntroScript.OnComplete += OnCharacterReviewComplete;
             CharacterIntroScript.languageNumber = CalbeTia.Localization.LangToIndex(UserData.global.mainLanguage);
             CalbeTia.SceneManager.LoadScene("CharacterIntro");
+            return;
         }
         
         StoryInfo info = Story.Get(ScenarioMainModel.charId, ScenarioMainModel.storyId, ScenarioMainModel.scenarioId);

@@ -106,12 +106,12 @@ public class ScenarioMainModel : CalbeTia.ModelBase
         {
             // テスト用ファイル
             TextAsset file = Resources.Load<TextAsset>("scenario_test");
-            // Debug rows are tab-separated; Trim removes the '\r' left by CRLF line endings.
+            // Debug rows are tab-separated; TrimEnd removes the '\r' left by CRLF line endings.
             string[] rows = file.text.Split('\n');
             List<string[]> data = new List<string[]>(rows.Length + 1);
             for (var row = 0; row < rows.Length; row++)
             {
-                data.Add(rows[row].Trim().Split('\t'));
+                data.Add(rows[row].TrimEnd('\r').Split('\t'));
             }
             return data;
         }

@@ -63,6 +63,8 @@ public class NovelEngineTests
             "Eye: sprite=0000-2-02", "scene loaded: Name", "TextBox: \"ジロウさん、ですね。覚えました。\"", "CUTIN: sprite=cutin_01", "Effect.Rain", "playing=se_003",
             "BranchButton1: \"話を聞く\"", "TextBox: \"ありがとうございます。\"", "TextBox: \"あなたなら、きっと大丈夫。\"", "Slit0", "BACKGROUND: sprite=b02",
             "STEEL: sprite=st_002_1_01", "playing=bgm_001", "Scenario Play Complete", "scene loaded: CharacterIntro", "scene loaded: CharacterSelect");
+        // the prologue goes on to the intro alone: no chapter ending starts beside it
+        Assert.DoesNotContain("TextJpn: \"おわり\"", o.Substring(o.IndexOf("Scenario Play Complete")));
         Assert.Equal(ScenarioProgress.COMPLETE, UserData.game.Character(0).Story(1).Scenario(1).status);
         Assert.Equal(1, UserData.game.Character(0).Story(1).GetBranchResult("00_01_001_1"));
         Assert.Contains("1_01", UserData.global.character[2].steelId);
@@ -167,6 +169,16 @@ public class NovelEngineTests
     }
 
     [Fact]
+    public void EngineMadeBeforeTheOldOneIsGoneStays()
+    {
+        Start(0, 1, 0, "wait 5\n");
+        NovelManager.Destroy();
+        var engine = NovelManager.Instance;
+        StandIn.Engine.Frame();
+        Assert.Same(engine, NovelManager.Instance);
+    }
+
+    [Fact]
     public void TextLinesAreReadAndSavedAtPauses()
     {
         Start(0, 1, 0, "wait 5\n" + Taps(2));
@@ -179,9 +191,16 @@ public class NovelEngineTests
     [Theory]
     [InlineData(8, "ようこそ、タロウさん。ここは物語の入り口です。", "0000-2-01", null, 0f)]
     [InlineData(15, "五人の少女があなたを待っています。", "0000-2-02", "cutin_01", 0.5f)]
+    [InlineData(21, "外では雨が降り始めた。", "0000-2-02", null, 0f)]
     public void ResumeRestoresPageAndLayers(int line, string text, string eye, string cutin, float sheet)
     {
-        Start(0, 1, line, "");
+        // on a device whose decimal separator is a comma
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Start(0, 1, line, ""); }
+        finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        // the looping rain of line 20 plays again, once
+        Assert.Equal(line > 20 ? 1 : 0, AudioManager.IsPlaySEId.Count(id => id == "3"));
         Assert.Equal(text, Shown());
         var layers = LayerManager.Layers.ToDictionary(p => p.Key, p => p.Value.gameObject);
         Assert.Equal("b01", layers[Layer.BACKGROUND].GetComponent<Image>().sprite.name);

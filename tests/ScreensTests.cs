@@ -30,6 +30,15 @@ public class ScreensTests
         Assert.Contains("-- scene loaded: Title", output);
         Assert.Contains("StartButton", output);
         Assert.Contains("AudioManager: playing=bgm_012 (loop)", output);
+        // A preload bundle that cannot be read is not kept empty: the next start copies it.
+        var download = Path.Combine(AppConfig.assetBundlePath, "ui", "download");
+        File.Move(Path.Combine(Bundles, "ui", "download"), Path.Combine(Bundles, "download.away"));
+        try { TestWorld.Fresh(); TestWorld.Play(""); }
+        finally { File.Move(Path.Combine(Bundles, "download.away"), Path.Combine(Bundles, "ui", "download")); }
+        Assert.False(File.Exists(download));
+        TestWorld.Restart();
+        TestWorld.Play("");
+        Assert.Equal(File.ReadAllBytes(Path.Combine(Bundles, "ui", "download")), File.ReadAllBytes(download));
         // A device language with no texts: the Title in English, Start downloads, English preselected.
         TestWorld.Fresh();
         Settings.systemLanguage = SystemLanguage.French;
@@ -172,6 +181,11 @@ public class ScreensTests
         SceneManager.KeyUpEvent -= count;
         Assert.Contains("TapEffect(Clone): particles playing at (-440.0, -760.0, 0.0)", At(output, "tap Background 100 200"));
         Assert.Equal(1, raised);
+        // the effect's canvas outlives the scene: taps still show in the next one
+        SceneManager.LoadScene("CharacterIntro");
+        System.Threading.Thread.Sleep(100);
+        output = TestWorld.Play("wait 3\ntap Timeline 100 200", null);
+        Assert.Contains("TapEffect(Clone): particles playing at (-440.0, -760.0, 0.0)", At(output, "tap Timeline 100 200"));
     }
 
     static void Boot()

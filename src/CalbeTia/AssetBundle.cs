@@ -224,7 +224,8 @@ namespace CalbeTia {
                     // This spins until the read finishes and blocks the frame; the yield after
                     // each file lets one frame pass between copies.
                     while (!www.isDone) { }
-                    System.IO.File.WriteAllBytes(toFile, www.bytes);
+                    if (string.IsNullOrEmpty(www.error)) System.IO.File.WriteAllBytes(toFile, www.bytes);
+                    www.Dispose();
                     DebugUtil.ElapsedTime(s, "AssetBundleManager::InitializeStreamingAsset", $"copy file : from={fromFile},to={toFile}");
                 }
 

@@ -14,6 +14,7 @@ namespace CalbeTia {
                 ()=>
                 {
                     webViewObject.SetVisibility( false );
+                    GameObject.Destroy( webViewObject.gameObject );
                     SceneManager.UnloadScene( scene.name );
                 }
             );

@@ -15,6 +15,7 @@ namespace CalbeTia {
                 ()=>
                 {
                     webViewObject.SetVisibility( false );
+                    GameObject.Destroy( webViewObject.gameObject );
                     SceneManager.UnloadScene( scene.name, true );
                 }
             );

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using CalbeTia.NovelEngine.Command;
 using CalbeTia.NovelEngine.Data;
@@ -776,7 +777,7 @@ namespace CalbeTia
                 }
                 if (I.context.current.effectRain.Length > 0)
                 {
-                    Effect.RainStart(float.Parse(I.context.current.effectRain[1]), float.Parse(I.context.current.effectRain[2]));
+                    Effect.RainStart(float.Parse(I.context.current.effectRain[1], CultureInfo.InvariantCulture), float.Parse(I.context.current.effectRain[2], CultureInfo.InvariantCulture));
                 }
                 if (I.context.current.effectSnow)
                 {
@@ -897,7 +898,7 @@ namespace CalbeTia
                     foreach (var seId in I.context.current.seId)
                     {
                         var playList = AudioManager.IsPlaySEId;
-                        if (playList.Count > 0 && playList.IndexOf(seId) != -1)
+                        if (playList.IndexOf(seId) == -1)
                         {
                             AudioManager.PlaySE(seId, true);
                         }

@@ -49,6 +49,7 @@ namespace CalbeTia
                                     typeof(Canvas),
                                     typeof(CanvasScaler),
                                     typeof(GraphicRaycaster));
+            GameObject.DontDestroyOnLoad(canvas);
             Canvas canvasComponent = canvas.GetComponent<Canvas>();
             canvasComponent.worldCamera = Camera.main;
             canvasComponent.renderMode = RenderMode.ScreenSpaceCamera;

@@ -133,7 +133,6 @@ namespace CalbeTia
 			transform.anchorMin = new Vector2(0.5f, 0.5f);
 			transform.anchorMax = new Vector2(0.5f, 0.5f);
 			transform.localPosition = Vector3.zero;
-			transform.position = Vector3.zero;
 			transform.pivot = new Vector2(0.5f, 0.5f);
 		}
 	}

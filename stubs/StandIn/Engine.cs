@@ -87,9 +87,11 @@ namespace StandIn
         /// frame, then pointer up (PointerUp) in the next.</summary>
         public static void PointerDownUp(GameObject obj, Vector2 position)
         {
-            var data = new PointerEventData { pointerPress = obj, clickCount = 1, position = position };
+            // As the engine does, pointerPress is set only once the pointer-down handlers have run.
+            var data = new PointerEventData { clickCount = 1, position = position };
             SetPointer(true, position);
             if (obj != null) Trigger(obj, EventTriggerType.PointerDown, data);
+            data.pointerPress = obj;
             Frame();
             SetPointer(false, position);
             if (obj != null) Trigger(obj, EventTriggerType.PointerUp, data);

@@ -75,8 +75,9 @@ namespace StandIn
 
 namespace UnityEngine
 {
-    /// <summary>Fetches in the background from its constructor; isDone once the fetch has ended.</summary>
-    public class WWW
+    /// <summary>Fetches in the background from its constructor; isDone once the fetch has ended; error is
+    /// null when it succeeded.</summary>
+    public class WWW : IDisposable
     {
         readonly Task<FetchResult> task;
 
@@ -84,6 +85,8 @@ namespace UnityEngine
 
         public bool isDone { get { return task.IsCompleted; } }
         public byte[] bytes { get { return task.Result.error == null ? task.Result.data : new byte[0]; } }
+        public string error { get { return task.Result.error; } }
+        public void Dispose() { }
     }
 }
 

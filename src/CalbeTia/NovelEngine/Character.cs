@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CalbeTia.Object;
 using CalbeTia.Text;
 using UnityEngine;
@@ -100,9 +101,9 @@ namespace CalbeTia.NovelEngine
         {
             var row = PartsData[id];
             var sprite = LoadImage(id);
-            var rate = float.Parse(row[2]) * scale;
+            var rate = float.Parse(row[2], CultureInfo.InvariantCulture) * scale;
             rectTransform.sizeDelta = new Vector2(sprite.rect.width * rate, sprite.rect.height * rate);
-            rectTransform.localPosition = new Vector3(GetPosX(pos), float.Parse(row[3]), 0);
+            rectTransform.localPosition = new Vector3(GetPosX(pos), float.Parse(row[3], CultureInfo.InvariantCulture), 0);
         }
 
         /// <summary>

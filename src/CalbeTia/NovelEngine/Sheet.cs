@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -44,7 +45,7 @@ namespace CalbeTia.NovelEngine
         public static void Restore(string[] command)
         {
             var list = command[2].Split('/');
-            var color = new Color(float.Parse(list[0]), float.Parse(list[1]), float.Parse(list[2]), float.Parse(list[3]));
+            var color = new Color(float.Parse(list[0], CultureInfo.InvariantCulture), float.Parse(list[1], CultureInfo.InvariantCulture), float.Parse(list[2], CultureInfo.InvariantCulture), float.Parse(list[3], CultureInfo.InvariantCulture));
             var layerId = Layer.CHARACTER + int.Parse(command[1]);
             LoadLayer(layerId, color);
             // The command is stored tab-joined so the same sheet can be rebuilt later from the

@@ -62,7 +62,12 @@ namespace CalbeTia.Object
         //-------------------------------
         public virtual void OnDestroy()
         {
-            // Clearing the instance lets the next access create a new singleton after destruction.
+            // Clearing the instance lets the next access create a new singleton after destruction;
+            // an old object destroyed after its successor was made leaves the successor alone.
+            if (instance != this)
+            {
+                return;
+            }
             if (SingletonManager.monoBehaviours.Contains(instance))
             {
                 SingletonManager.monoBehaviours.Remove(instance);

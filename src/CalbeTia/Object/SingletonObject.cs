@@ -16,10 +16,14 @@ namespace CalbeTia.Object
             {
                 if (instance == null)
                 {
-                    // There is no second null check inside the lock, so two threads can each
-                    // create an instance.
+                    // The second null check inside the lock keeps two threads from each
+                    // creating an instance.
                     lock (_lock_object)
                     {
+                        if (instance != null)
+                        {
+                            return instance;
+                        }
                         var type = typeof(T);
                         instance = Activator.CreateInstance(type, true) as T;
   
@@ -37,8 +41,8 @@ namespace CalbeTia.Object
 
         public static void Destory()
         {
-            // Reading Instance here creates the object if none exists, only to remove it.
-            if (Instance != null)
+            // Reads the field, so no object is created only to be removed.
+            if (instance != null)
             {
                 if (SingletonManager.objects.Contains(instance))
                 {

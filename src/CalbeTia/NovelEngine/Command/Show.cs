@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine.UI;
 
 namespace CalbeTia.NovelEngine.Command
@@ -11,9 +12,9 @@ namespace CalbeTia.NovelEngine.Command
         public override void CommandExecute()
         {
             Background.Restore(parameters);
-            if (parameters.Length > 2 && float.Parse(parameters[2]) > 0)
+            if (parameters.Length > 2 && float.Parse(parameters[2], CultureInfo.InvariantCulture) > 0)
             {
-                FadeIn(LayerManager.Get<Image>(LayerItem.BACKGROUND, Layer.BACKGROUND).GetComponent<Image>(), float.Parse(parameters[2]));
+                FadeIn(LayerManager.Get<Image>(LayerItem.BACKGROUND, Layer.BACKGROUND).GetComponent<Image>(), float.Parse(parameters[2], CultureInfo.InvariantCulture));
             }
         }
 
@@ -130,9 +131,9 @@ namespace CalbeTia.NovelEngine.Command
         public override void CommandExecute()
         {
             CommandForward(true);
-            if (parameters[2] != "none" && parameters.Length > 3 && float.Parse(parameters[3]) > 0)
+            if (parameters[2] != "none" && parameters.Length > 3 && float.Parse(parameters[3], CultureInfo.InvariantCulture) > 0)
             {
-                FadeIn(LayerManager.Get<Image>(LayerItem.STEEL, Layer.STEEL).GetComponent<Image>(), float.Parse(parameters[3]));
+                FadeIn(LayerManager.Get<Image>(LayerItem.STEEL, Layer.STEEL).GetComponent<Image>(), float.Parse(parameters[3], CultureInfo.InvariantCulture));
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using CalbeTia;
 using CalbeTia.NovelEngine.Data;
 using CalbeTia.Trasition;
@@ -32,7 +33,7 @@ namespace CalbeTia.NovelEngine.Command
 				throw new UnityEngine.UnityException("invalid parameters : " + String.Join("\t", parameters));
 			}
 			//  時間
-			fadeTime = float.Parse(parameters[1]);
+			fadeTime = float.Parse(parameters[1], CultureInfo.InvariantCulture);
 			//  切片数
 			splitCount = (parameters.Length < 3) ? 10 : (int)int.Parse(parameters[2]);
 			//  フェードタイプ

@@ -1,4 +1,5 @@
 using CalbeTia.NovelEngine.Command;
+using System.Globalization;
 
 namespace CalbeTia.NovelEngine.Extensions
 {
@@ -44,7 +45,7 @@ namespace CalbeTia.NovelEngine.Extensions
             context.current.effectRain = parameters;
             if (screenUpdate)
             {
-                Effect.RainStart(float.Parse(parameters[1]), float.Parse(parameters[2]));
+                Effect.RainStart(float.Parse(parameters[1], CultureInfo.InvariantCulture), float.Parse(parameters[2], CultureInfo.InvariantCulture));
             }
         }
     }
