@@ -4,7 +4,7 @@ using CalbeTia;
 using CalbeTia.Input;
 using CalbeTia.NovelEngine;
 using CalbeTia.UI;
-using CalbeTia.Trasition;
+using CalbeTia.Transition;
 
 /// <summary>
 /// Plays the chapter end. It adds a black screen and then the chapter-end object under parent, and

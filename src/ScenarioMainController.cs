@@ -12,7 +12,7 @@ using CalbeTia.NovelEngine;
 using CalbeTia.NovelEngine.Data;
 using CalbeTia.NovelEngine.Extensions;
 using CalbeTia.NovelEngine.MasterEx;
-using CalbeTia.Trasition;
+using CalbeTia.Transition;
 using CalbeTia.Extensions;
 using PlayMode = CalbeTia.NovelEngine.PlayMode;
 

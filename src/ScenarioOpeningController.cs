@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using CalbeTia;
 using CalbeTia.Extensions;
 using CalbeTia.NovelEngine.MasterEx;
-using CalbeTia.Trasition;
+using CalbeTia.Transition;
 
 // This script manages the visual and audio elements
 // of the chapter opening, which is displayed before

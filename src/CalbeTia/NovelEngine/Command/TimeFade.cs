@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using CalbeTia;
 using CalbeTia.NovelEngine.Data;
-using CalbeTia.Trasition;
+using CalbeTia.Transition;
 using UnityEngine;
 using static LayerManager;
 

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace CalbeTia.Trasition
+namespace CalbeTia.Transition
 {
     /// <summary>
     /// スリットの向き（Opaque: 画面を覆っていく、Transparent: 覆った画面が開いていく）
