@@ -24,10 +24,9 @@ public class SaveLoadController : ControllerBase<SaveLoadModel, SaveLoadView>
         Find("BackButton").GetComponent<Button>()
             .onClick.AddListener(OnBackButtonClick);
 
-        // Method names stay crossed: the left button slides the pages right and the right button
-        // slides them left.
+        // The left button slides the pages right and the right button slides them left.
         Find("leftbutton").GetComponent<Button>()
-            .onClick.AddListener(OnLightButtonClick);
+            .onClick.AddListener(OnLeftButtonClick);
 
         Find("rightbutton").GetComponent<Button>()
             .onClick.AddListener(OnRightButtonClick);
@@ -48,7 +47,7 @@ public class SaveLoadController : ControllerBase<SaveLoadModel, SaveLoadView>
         }
     }
 
-    void OnLightButtonClick()
+    void OnLeftButtonClick()
     {
         view.moveObject(SlideDirection.Right);
     }

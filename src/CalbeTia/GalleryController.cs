@@ -14,7 +14,7 @@ namespace CalbeTia {
         {
             Find( "BackButton" ).GetComponent<UnityEngine.UI.Button>().onClick.AddListener( OnClickBackBtn );
 
-            Find( "LeftAnnounce" ).GetComponent<Button>().onClick.AddListener(OnLightButtonClick);
+            Find( "LeftAnnounce" ).GetComponent<Button>().onClick.AddListener(OnLeftButtonClick);
             Find( "RightAnnounce" ).GetComponent<Button>().onClick.AddListener(OnRightButtonClick);
 
             System.Action<UnityEngine.UI.Button, string, int> act = ( button, btnName, id ) =>
@@ -47,7 +47,7 @@ namespace CalbeTia {
             SceneManager.LoadScene(assignedScene);
         }
 
-        void OnLightButtonClick()
+        void OnLeftButtonClick()
         {
             view.moveObject(SlideDirection.Right);
         }

@@ -30,7 +30,7 @@ namespace CalbeTia {
 
             simebi_button.triggers.Add(onUpEvent);
 
-            Find( "LeftAnnounce" ).GetComponent<Button>().onClick.AddListener(OnLightButtonClick);
+            Find( "LeftAnnounce" ).GetComponent<Button>().onClick.AddListener(OnLeftButtonClick);
             Find( "RightAnnounce" ).GetComponent<Button>().onClick.AddListener(OnRightButtonClick);
         }
 
@@ -55,7 +55,7 @@ namespace CalbeTia {
             SceneManager.LoadScene("Gallery");
         }
 
-        void OnLightButtonClick()
+        void OnLeftButtonClick()
         {
             if (GalleryThumbnailModel.buttonFlg)
             {
