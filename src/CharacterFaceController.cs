@@ -71,13 +71,13 @@ public class CharacterFaceController : ControllerBase<NullModel, NullView>
 		});
 
 		EventTrigger trigger = characterList.GetComponent<EventTrigger> ();
-		EventTrigger.Entry entry_PointerExit = new EventTrigger.Entry ();
-		entry_PointerExit.eventID = EventTriggerType.PointerUp;
-		entry_PointerExit.callback.AddListener((data) => {
+		EventTrigger.Entry entry_PointerUp = new EventTrigger.Entry ();
+		entry_PointerUp.eventID = EventTriggerType.PointerUp;
+		entry_PointerUp.callback.AddListener((data) => {
 			ScrollRect scrollrect = characterList.GetComponentInChildren<ScrollRect> ();
 			scrollrect.verticalNormalizedPosition = lastScrollPosition;
 		});
-		trigger.triggers.Add (entry_PointerExit);
+		trigger.triggers.Add (entry_PointerUp);
 
 		//	リストの中身をマスターデータからセット
 		List<Dropdown.OptionData> characterNames = new List<Dropdown.OptionData> (50);
@@ -144,9 +144,9 @@ public class CharacterFaceController : ControllerBase<NullModel, NullView>
 		RemoveCharacter ();
 
 		Sprite baseImage = Character.LoadImage(partsMaster[0]);
-		GameObject ipsPrefab = AssetBundleManager.LoadAsset<GameObject>("character_prefab",partsMaster[1]);
+		GameObject prefab = AssetBundleManager.LoadAsset<GameObject>("character_prefab",partsMaster[1]);
 
-		GameObject imageObj = GameObject.Instantiate (ipsPrefab);
+		GameObject imageObj = GameObject.Instantiate (prefab);
 		imageObj.name = "CharacterImage";
 
 		RectTransform tr = imageObj.GetComponent<RectTransform> ();

@@ -74,16 +74,15 @@ public class SceneMain : MonoBehaviour
         {
             startTime = DateTime.Now;
             controller = Activator.CreateInstance(controllerType);
-            var controllerInstance    = controller.GetType();
             // The controller type has no common base here, so it must expose public scene, model
             // and view properties or this throws.
-            controllerInstance.GetProperty("scene",      System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).SetValue(controller, scene, null);
-            controllerInstance.GetProperty("model",      System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).SetValue(controller, model, null);
-            controllerInstance.GetProperty("view",       System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).SetValue(controller, view, null);
+            controllerType.GetProperty("scene",      System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).SetValue(controller, scene, null);
+            controllerType.GetProperty("model",      System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).SetValue(controller, model, null);
+            controllerType.GetProperty("view",       System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).SetValue(controller, view, null);
 
             // InitializeInternal runs before the subclass's Initialize.
-            controllerInstance.GetMethod("InitializeInternal").Invoke(controller, null);
-            controllerInstance.GetMethod("Initialize").Invoke(controller, null);
+            controllerType.GetMethod("InitializeInternal").Invoke(controller, null);
+            controllerType.GetMethod("Initialize").Invoke(controller, null);
             Debug.unityLogger.Log("SceneMain.Start", string.Format("controller.Initialize : elapsed time = {0}ms", (DateTime.Now - startTime).TotalMilliseconds));
         }
 
@@ -92,9 +91,9 @@ public class SceneMain : MonoBehaviour
 
     public void StartScene()
     {
-        var controllerInstance    = controller.GetType();
+        var controllerType = controller.GetType();
         // The controller's Start runs only when StartScene is called, not during Unity's Start.
-        controllerInstance.GetMethod("Start").Invoke(controller, null);
+        controllerType.GetMethod("Start").Invoke(controller, null);
 
     }
 

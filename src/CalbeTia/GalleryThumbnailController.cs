@@ -14,21 +14,21 @@ namespace CalbeTia {
 
         override public void Initialize()
         {
-            EventTrigger simebi_button = Find( "BasePanel" ).AddComponent<EventTrigger>();
+            EventTrigger basePanelTrigger = Find( "BasePanel" ).AddComponent<EventTrigger>();
 
             EventTrigger.Entry onDownEvent = new EventTrigger.Entry();
             onDownEvent.eventID = EventTriggerType.PointerDown;
 
             onDownEvent.callback.AddListener( OnDownClick );
 
-            simebi_button.triggers.Add(onDownEvent);
+            basePanelTrigger.triggers.Add(onDownEvent);
 
             EventTrigger.Entry onUpEvent = new EventTrigger.Entry();
             onUpEvent.eventID = EventTriggerType.PointerUp;
 
             onUpEvent.callback.AddListener( OnUpClick );
 
-            simebi_button.triggers.Add(onUpEvent);
+            basePanelTrigger.triggers.Add(onUpEvent);
 
             Find( "LeftAnnounce" ).GetComponent<Button>().onClick.AddListener(OnLeftButtonClick);
             Find( "RightAnnounce" ).GetComponent<Button>().onClick.AddListener(OnRightButtonClick);
@@ -47,9 +47,9 @@ namespace CalbeTia {
 
             if (upPointerData.clickCount >= 2) return;
 
-            float calcX = Vector2.Distance(startPos, endPos);
+            float distance = Vector2.Distance(startPos, endPos);
             
-            if (System.Math.Abs(calcX) > 40) return;
+            if (System.Math.Abs(distance) > 40) return;
 
             SceneManager.fromScene = "GalleryThumbnail";
             SceneManager.LoadScene("Gallery");

@@ -74,11 +74,11 @@ namespace CalbeTia {
                 return;
             }
 
-            CharacterSlotData characters = UserData.game.character[charId];
+            CharacterSlotData character = UserData.game.character[charId];
             ScenarioMainModel.charId = charId;
-            ScenarioMainModel.storyId = characters.storyId;
-            ScenarioMainModel.scenarioId = characters.scenarioId;
-            ScenarioMainModel.scenarioLine = characters.line;
+            ScenarioMainModel.storyId = character.storyId;
+            ScenarioMainModel.scenarioId = character.scenarioId;
+            ScenarioMainModel.scenarioLine = character.line;
             SceneManager.LoadScene( "ScenarioMain" );
         }
 

@@ -162,11 +162,11 @@ namespace CalbeTia
 			// raycasts.
 			if (handler != null)
 			{
-				var hozon = layer.GetComponent<EventTrigger>();
-				var etentry = new EventTrigger.Entry();
-				etentry.eventID = EventTriggerType.PointerClick;
-				etentry.callback.AddListener(handler);
-				hozon.triggers.Add(etentry);
+				var trigger = layer.GetComponent<EventTrigger>();
+				var entry = new EventTrigger.Entry();
+				entry.eventID = EventTriggerType.PointerClick;
+				entry.callback.AddListener(handler);
+				trigger.triggers.Add(entry);
 			}
 
 			return layer;
@@ -189,8 +189,8 @@ namespace CalbeTia
         public static void BGMPlay(string sceneName) {
 
             string defaultBgmId = "12";
-            string[] ose = { "ScenarioMain", "GalleryThumbnail" };
-            string[] suru = { "SaveLoad", "ScenarioLog", "ShareDialog", "Option", "Gallery" };
+            string[] scenarioScenes = { "ScenarioMain", "GalleryThumbnail" };
+            string[] keepBgmScenes = { "SaveLoad", "ScenarioLog", "ShareDialog", "Option", "Gallery" };
             // シーン固有のBGM
             Dictionary<string, string> defaultBgmIdList = new Dictionary<string, string>()
             {
@@ -202,15 +202,15 @@ namespace CalbeTia
             if (sceneName == "ShareDialog" || sceneName == "Initialize") { fromScene = string.Empty; return; }
 
             // 今回と前回がどちらもシナリオ系の場合はBGMを停止
-            if (ose.Contains(sceneName) && ose.Contains(fromScene)) { fromScene = string.Empty; AudioManager.StopBGM(0); return; }
+            if (scenarioScenes.Contains(sceneName) && scenarioScenes.Contains(fromScene)) { fromScene = string.Empty; AudioManager.StopBGM(0); return; }
             // 曲が指定ディクショナリ内に存在すれば特定曲、さもなければデフォルト曲
             string bgmId = defaultBgmIdList.ContainsKey(sceneName) ? defaultBgmIdList[sceneName] : defaultBgmId;
 
             // 前回がシナリオ系で今回がログ等のシーンの場合は現在の曲を継続
-            if (suru.Contains(sceneName) && ose.Contains(fromScene)) { fromScene = string.Empty; return; }
+            if (keepBgmScenes.Contains(sceneName) && scenarioScenes.Contains(fromScene)) { fromScene = string.Empty; return; }
 
             // シーン固有の曲があり前回がシナリオ系でない場合、またはBGMが停止している場合は再生
-            if ((defaultBgmIdList.ContainsKey(sceneName) && !ose.Contains(fromScene)) || !AudioManager.IsPlayBGM)
+            if ((defaultBgmIdList.ContainsKey(sceneName) && !scenarioScenes.Contains(fromScene)) || !AudioManager.IsPlayBGM)
             { fromScene = string.Empty; AudioManager.PlayBGM(bgmId); }
         }
 

@@ -36,8 +36,8 @@ namespace CalbeTia.NovelEngine.Data
             sd2.AddReadLine(2);
             sd2.status = ScenarioProgress.OPEN;
 
-            var Json1 = JsonUtility.ToJson(gameData);
-            Write(Json1);
+            var json = JsonUtility.ToJson(gameData);
+            Write(json);
         }
     }
 }
