@@ -26,7 +26,7 @@ public class CharacterHomeController : ControllerBase<CharacterHomeModel, Charac
 		//  戻るボタン
 		Find ("BackButton").GetComponent<Button>().onClick.AddListener(OnBackButton);
 		//  ギャラリー
-		Find ("GalleryButton").GetComponent<Button>().onClick.AddListener(OnGallaryButton);
+		Find ("GalleryButton").GetComponent<Button>().onClick.AddListener(OnGalleryButton);
 		//  プロフ
 		Find ("ProfileButton").GetComponent<Button>().onClick.AddListener(OnProfileButton);
 
@@ -75,7 +75,7 @@ public class CharacterHomeController : ControllerBase<CharacterHomeModel, Charac
 		view.profileObj.transform.localScale = new Vector3 (1, 1, 1);
 	}
 
-	private void OnGallaryButton(){
+	private void OnGalleryButton(){
 		GalleryModel.charId = CharacterHomeModel.charId;
 		SceneManager.LoadScene ("Gallery", LoadSceneMode.Single);
 	}

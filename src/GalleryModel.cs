@@ -81,8 +81,8 @@ public class GalleryModel : ModelBase
             {
                 // The character id is padded to three digits, so charId 7 with key "x_01" gives
                 // "007_x_01".
-                string gallaryKey = string.Format("{0:D3}_"+key, charId);
-                characterGallery.Add(gallaryKey);
+                string galleryKey = string.Format("{0:D3}_"+key, charId);
+                characterGallery.Add(galleryKey);
             }
         }
 

@@ -113,7 +113,7 @@ public class ScenarioLogController : ControllerBase<ScenarioLogModel, ScenarioLo
                 var nameCtrl = item.transform.Find("NamePlate").GetComponent<Text>();
                 if (log[IDX_NAME] != string.Empty)
                 {
-                    if (NamePlate.IsUesrName(log[IDX_NAME]))
+                    if (NamePlate.IsUserName(log[IDX_NAME]))
                     {
                         nameCtrl.text = UserData.global.userName;
                     }

@@ -273,7 +273,7 @@ public class ScenarioMainController : ControllerBase<ScenarioMainModel, Scenario
         args.hideNameScreen = null;
         args.userData = UserData.game.character[ScenarioMainModel.charId];
         args.parentCanvas = new GameObject[]{ Find("NovelEngine.Canvas"), Find("LayerCanvas2") };
-        args.nameBakground = Find("NovelEngine.NameBackground");
+        args.nameBackground = Find("NovelEngine.NameBackground");
         args.namePlate = Find("NovelEngine.NamePlate").GetComponentInChildren<Text>();
         args.messageBox = Find("NovelEngine.TextBox").GetComponentInChildren<Text>();
         // Commands listed here are re-run by NovelManager.Restore after a skip, so characters

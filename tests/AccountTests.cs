@@ -22,7 +22,7 @@ public class AccountTests
     static string Device(string cloud = null)
     {
         TestWorld.Installed();
-        CognitoManager.Destory();
+        CognitoManager.Destroy();
         AccountConnectModel.fromTitle = false;
         return CognitoSync.Directory = cloud ?? Path.Combine(Path.GetDirectoryName(Settings.persistentDataPath), "cloud-" + Guid.NewGuid().ToString("N"));
     }

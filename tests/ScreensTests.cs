@@ -22,7 +22,7 @@ public class ScreensTests
     public void StartCopiesPreloadBundlesAndShowsTitleWithBgm12()
     {
         Device(false);
-        CalbeTia.Social.PurchaseManager.Destory();
+        CalbeTia.Social.PurchaseManager.Destroy();
         var output = TestWorld.Play("");
         Assert.True(File.Exists(Path.Combine(AppConfig.assetBundlePath, "sound", "bgm_012")));
         Assert.Contains("log: call Initialized", output);
@@ -170,7 +170,7 @@ public class ScreensTests
     public void TapSpawnsTheEffectAndBackKeyRaisesKeyUpEvent()
     {
         Device();
-        TapEffect.Destory();
+        TapEffect.Destroy();
         int raised = 0;
         EventHandler count = (s, e) => raised++;
         SceneManager.KeyUpEvent += count;

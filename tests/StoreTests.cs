@@ -12,7 +12,7 @@ public class StoreTests
     static void Boot(int charId)
     {
         TestWorld.Installed();
-        PurchaseManager.Destory();
+        PurchaseManager.Destroy();
         TestWorld.Play("");
         CharacterHomeModel.charId = charId;
     }

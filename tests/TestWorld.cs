@@ -60,7 +60,7 @@ public static class TestWorld
     public static void Restart()
     {
         Engine.Reset();
-        AssetBundleManager.Destory();
+        AssetBundleManager.Destroy();
         TestBootstrap.Forget();
     }
 

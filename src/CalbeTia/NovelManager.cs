@@ -274,7 +274,7 @@ namespace CalbeTia
                 I.CheckNameValidate = args.checkNameValidate;
 
                 // キャンバス内のオブジェクトにアクセスして、参照を取得する
-                I.nameBackground = args.nameBakground;
+                I.nameBackground = args.nameBackground;
                 I.namePlate = args.namePlate;
                 I.messageBox = args.messageBox;
                 I.nameImage = I.nameBackground.GetComponent<Image>();

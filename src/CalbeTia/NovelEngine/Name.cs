@@ -41,7 +41,7 @@ namespace CalbeTia.NovelEngine
         /// <summary>
         /// ユーザーの名前を表示する話者IDか
         /// </summary>
-        public static bool IsUesrName(string nameId)
+        public static bool IsUserName(string nameId)
         {
             return nameId == USER_NAME;
         }

@@ -61,7 +61,7 @@ namespace CalbeTia.NovelEngine
         /// </summary>
         public GameObject[] parentCanvas;
 
-        public GameObject nameBakground;
+        public GameObject nameBackground;
         public UnityEngine.UI.Text namePlate;
         public UnityEngine.UI.Text messageBox;
 

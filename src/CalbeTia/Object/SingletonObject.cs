@@ -39,7 +39,7 @@ namespace CalbeTia.Object
             get { return Instance; }
         }
 
-        public static void Destory()
+        public static void Destroy()
         {
             // Reads the field, so no object is created only to be removed.
             if (instance != null)

@@ -91,7 +91,7 @@ namespace CalbeTia.NovelEngine.Command
             }
             else
             {
-                NovelManager.NamePlate.text = NamePlate.IsUesrName(speaker) ? UserData.global.userName : Name.GetText(speaker, lang);
+                NovelManager.NamePlate.text = NamePlate.IsUserName(speaker) ? UserData.global.userName : Name.GetText(speaker, lang);
                 NovelManager.NamePlate.color = Color.white;
                 NovelManager.NameImage.color = Color.white;
             }

@@ -45,7 +45,7 @@ namespace CalbeTia.NovelEngine.Command
 		/// <summary>
 		/// トランジション実行
 		/// </summary>
-		private void DoTransition(float raito = 1.0f)
+		private void DoTransition(float ratio = 1.0f)
 		{
 			Vector3 position = new Vector3(0, 0, -100);
 			Vector2 size = new Vector2(Screen.width, Screen.height);
@@ -55,7 +55,7 @@ namespace CalbeTia.NovelEngine.Command
 			LayerManager.Set(Layer.TRANSITION, LayerItem.TRANSITION, obj);
 			LayerManager.UpdateSort();
 			autoCompleteEvent = false;
-			slit.Start(fadeTime / raito, this.OnCompleteTween);
+			slit.Start(fadeTime / ratio, this.OnCompleteTween);
 		}
 
 		/// <summary>
