@@ -227,8 +227,6 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 	{
 		var isExistValidProgress = CalbeTia.NovelEngine.UserDataManager.LoadCognito();
 
-		Dialog dialog = new Dialog();
-
 		string message = string.Empty;
 		if(isExistValidProgress)
 		{

@@ -42,8 +42,7 @@ public class GalleryModel : ModelBase
     /// </summary>
     public static galleryCharData getCharGalleryInfo(int charId)
     {
-        galleryCharData returnData;
-        returnData = new galleryCharData();
+        galleryCharData returnData = new galleryCharData();
 
         Dictionary<int, List<string>> charGalleryList = new Dictionary<int, List<string>>();
 

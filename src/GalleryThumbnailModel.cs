@@ -46,8 +46,7 @@ public class GalleryThumbnailModel : CalbeTia.ModelBase
             return steelIds;
         }
 
-        List<string> thumbList = new List<string>();
-        thumbList = UserData.global.character[charId].steelId;
+        List<string> thumbList = UserData.global.character[charId].steelId;
 
         foreach (string thumb in thumbList)
         {

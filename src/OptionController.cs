@@ -228,8 +228,7 @@ public class OptionController : ControllerBase<OptionModel, OptionView> {
     {
         // Home may not be loaded. Its texts are redrawn in the current main language only when it
         // is found.
-        SceneMain main;
-        main = SceneManager.GetSceneMain("Home");
+        SceneMain main = SceneManager.GetSceneMain("Home");
         if (main != null)
         {
             HomeView home_view = (HomeView)main.view;

@@ -153,7 +153,6 @@ public class ScenarioLogController : ControllerBase<ScenarioLogModel, ScenarioLo
                 entry.callback.AddListener(
                     (e) =>
                     {
-                        var godId = (PointerEventData)e;
                         string[] ids = item.name.Split('-');
                         // int.Parse throws if the part after '-' is not a number.
                         ScenarioLogModel.line = int.Parse(ids[1]);

@@ -145,7 +145,7 @@ public class ScenarioMainController : ControllerBase<ScenarioMainModel, Scenario
             // A line of -1 means no line was picked in the log, so playback goes on where it was.
             if (ScenarioLogModel.line != -1)
             {
-                PlayAtLine((int)ScenarioLogModel.line);
+                PlayAtLine(ScenarioLogModel.line);
             }
         }
         else if (scene.name == "Name" && NovelManager.Instance.context == null)

@@ -15,7 +15,6 @@ namespace CalbeTia{
             Find( "AgreeButton" ).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(
                 ()=>
                 {
-                    GameObject _webViewObject = Find( "WebViewObject" );
                     GameObject.Destroy( webViewObject );
                     webViewObject = null;
                     Terms.Confirm();
@@ -66,8 +65,7 @@ namespace CalbeTia{
             }
 
             //WebViewObject
-            GameObject t_WebViewObject = Find( "WebViewObject" );
-            webViewObject = t_WebViewObject.AddComponent<WebViewObject>();
+            webViewObject = Find( "WebViewObject" ).AddComponent<WebViewObject>();
             webViewObject.Init(
                 (msg) =>
                 {
@@ -87,8 +85,7 @@ namespace CalbeTia{
                 false
             );
 
-            string platform;
-            platform = "android";
+            string platform = "android";
             string url = "https://www.app-site.example/"+ Localization.LangToShort(UserData.@global.mainLanguage) + "/eula.html?appid=001&platform=" + platform;
             webViewObject.LoadURL(url);
             webViewObject.SetMargins( left, bottom, right, top );

@@ -10,9 +10,9 @@ namespace CalbeTia.NovelEngine
         /// </summary>
         public static string ReplaceUserName(string s)
         {
-            var newS = s.Replace($"#name#", UserData.global.userName);
-            newS = newS.Replace($"#surname#", UserData.global.surName);
-            newS = newS.Replace($"#nickname", UserData.global.nickName);
+            var newS = s.Replace("#name#", UserData.global.userName);
+            newS = newS.Replace("#surname#", UserData.global.surName);
+            newS = newS.Replace("#nickname", UserData.global.nickName);
             return newS;
         }
 

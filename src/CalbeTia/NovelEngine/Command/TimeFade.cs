@@ -35,7 +35,7 @@ namespace CalbeTia.NovelEngine.Command
 			//  時間
 			fadeTime = float.Parse(parameters[1], CultureInfo.InvariantCulture);
 			//  切片数
-			splitCount = (parameters.Length < 3) ? 10 : (int)int.Parse(parameters[2]);
+			splitCount = (parameters.Length < 3) ? 10 : int.Parse(parameters[2]);
 			//  フェードタイプ
 			fadeType = (parameters.Length < 4) ? default(SlitFadeType) : (SlitFadeType)int.Parse(parameters[3]);
 			//  フェードディレクション
