@@ -131,7 +131,7 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 				}
 				else
 				{
-					ShowDialog("0019-0005");
+					ShowDialog(AccountConnect.ID_AUTH_FAILED);
 					view.ChangeStatus(IdentityProviders.None);
 				}
 			});
@@ -205,7 +205,7 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 	private void OnFBError(object sender, SocialEventArgs e)
 	{
 		Debug.Log("call Error");
-		ShowDialog("0019-0005");
+		ShowDialog(AccountConnect.ID_AUTH_FAILED);
 
 		view.ChangeStatus(IdentityProviders.None);
 	}
@@ -215,7 +215,7 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 	/// </summary>
 	private void OnCollaboSuccess()
 	{
-		ShowDialog("0019-0007");
+		ShowDialog(AccountConnect.ID_COLLABO_SUCCESS);
 
 		loadingBackground.SetActive(false);
 	}
@@ -230,11 +230,11 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 		string message = string.Empty;
 		if(isExistValidProgress)
 		{
-			message = "0019-0003";
+			message = AccountConnect.ID_DATAOVER_COMPLETE;
 		}
 		else
 		{
-			message = "0019-0004";
+			message = AccountConnect.ID_NODATA;
 		}
 		ShowDialog(message);
 
@@ -246,7 +246,7 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 	/// </summary>
 	private void OnSyncFailure()
 	{
-		ShowDialog("0019-0006");
+		ShowDialog(AccountConnect.ID_SYNC_FAILED);
 
 		loadingBackground.SetActive(false);
 	}

@@ -166,7 +166,7 @@ namespace CalbeTia.NovelEngine
 
             string systemData = JsonUtility.ToJson(cognitoData);
 
-            SingletonObject<CognitoManager>.Instance.putData("UserSaveData", systemData);
+            SingletonObject<CognitoManager>.Instance.putData(CognitoManager.SAVEDATA_KEY, systemData);
 
         }
 
@@ -183,7 +183,7 @@ namespace CalbeTia.NovelEngine
                 UnityEngine.Debug.Log("Not Cooperation to Cognito.");
                 return false;
             }
-            userdata = SingletonObject<CognitoManager>.Instance.getData("UserSaveData");
+            userdata = SingletonObject<CognitoManager>.Instance.getData(CognitoManager.SAVEDATA_KEY);
 
             if ( userdata == null )
             {
