@@ -71,10 +71,10 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 
 					loadingBackground.SetActive(true);
 
-					UserData.@global.identityProvider = CalbeTia.NovelEngine.Data.IdentityProviders.Facebook;
-					CalbeTia.NovelEngine.UserDataManager.SaveGlobal(UserData.@global);
+					UserData.global.identityProvider = CalbeTia.NovelEngine.Data.IdentityProviders.Facebook;
+					CalbeTia.NovelEngine.UserDataManager.SaveGlobal(UserData.global);
 
-					view.ChangeStatus(UserData.@global.identityProvider);
+					view.ChangeStatus(UserData.global.identityProvider);
 
 					if(!AccountConnectModel.fromTitle){
 						CalbeTia.NovelEngine.UserDataManager.SaveCognito();
@@ -120,10 +120,10 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 
 					loadingBackground.SetActive(true);
 
-					UserData.@global.identityProvider = CalbeTia.NovelEngine.Data.IdentityProviders.Twitter;
-					CalbeTia.NovelEngine.UserDataManager.SaveGlobal(UserData.@global);
+					UserData.global.identityProvider = CalbeTia.NovelEngine.Data.IdentityProviders.Twitter;
+					CalbeTia.NovelEngine.UserDataManager.SaveGlobal(UserData.global);
 
-					view.ChangeStatus(UserData.@global.identityProvider);
+					view.ChangeStatus(UserData.global.identityProvider);
 
 					if(!AccountConnectModel.fromTitle){
 						CalbeTia.NovelEngine.UserDataManager.SaveCognito();
@@ -143,13 +143,13 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 	private void OnDisconnect()
 	{
 		//	SNSがリンクされていたら切断処理
-		if(UserData.@global.identityProvider == IdentityProviders.Facebook)
+		if(UserData.global.identityProvider == IdentityProviders.Facebook)
 		{
 			Debug.Log("facebook logOut");
 			//	FB切断処理
 			SingletonObject<FacebookManager>.Instance.logOut();
 		}
-		else if(UserData.@global.identityProvider == IdentityProviders.Twitter)
+		else if(UserData.global.identityProvider == IdentityProviders.Twitter)
 		{
 			Debug.Log("twitter logOut");
 			//	Twitter切断処理
@@ -162,10 +162,10 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 
 		SingletonObject<CognitoManager>.Instance.logOut();
 
-		UserData.@global.identityProvider = CalbeTia.NovelEngine.Data.IdentityProviders.None;
-		CalbeTia.NovelEngine.UserDataManager.SaveGlobal(UserData.@global);
+		UserData.global.identityProvider = CalbeTia.NovelEngine.Data.IdentityProviders.None;
+		CalbeTia.NovelEngine.UserDataManager.SaveGlobal(UserData.global);
 
-		view.ChangeStatus(UserData.@global.identityProvider);
+		view.ChangeStatus(UserData.global.identityProvider);
 	}
 
 	/// <summary>
@@ -259,10 +259,10 @@ public class AccountConnectController : ControllerBase<AccountConnectModel, Acco
 	{
 		Dialog dialog = new Dialog();
 		dialog.Show(
-			Localization.GetText(messageId, UserData.@global.mainLanguage),
+			Localization.GetText(messageId, UserData.global.mainLanguage),
 			string.Empty,
 			new DialogButton(
-				Localization.GetText("0000-0008", UserData.@global.mainLanguage),
+				Localization.GetText("0000-0008", UserData.global.mainLanguage),
 				() =>
 				{
 					dialog.Close();

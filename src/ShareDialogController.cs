@@ -75,10 +75,10 @@ public class ShareDialogController : ControllerBase<ShareDialogModel, ShareDialo
 	{
 		Dialog dialog = new Dialog();
 		dialog.Show(
-			Localization.GetText(messageId, UserData.@global.mainLanguage),
+			Localization.GetText(messageId, UserData.global.mainLanguage),
 			string.Empty,
 			new DialogButton(
-				Localization.GetText("0000-0008", UserData.@global.mainLanguage),
+				Localization.GetText("0000-0008", UserData.global.mainLanguage),
 				() =>
 				{
 					dialog.Close();

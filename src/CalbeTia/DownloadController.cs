@@ -18,9 +18,9 @@ namespace CalbeTia
             {
                 Dialog dlg = new Dialog();
                 dlg.Show(
-                    Localization.GetText( ID_NONETWORK, UserData.@global.mainLanguage ),
-                    Localization.GetText( "0000-0007", UserData.@global.mainLanguage ),
-                    new DialogButton( Localization.GetText( "0000-0012", UserData.@global.mainLanguage ), ()=>{
+                    Localization.GetText( ID_NONETWORK, UserData.global.mainLanguage ),
+                    Localization.GetText( "0000-0007", UserData.global.mainLanguage ),
+                    new DialogButton( Localization.GetText( "0000-0012", UserData.global.mainLanguage ), ()=>{
                         dlg.Close();
                         Initialize();
                     })
@@ -70,9 +70,9 @@ namespace CalbeTia
             AssetDownloadManager.Destroy();
             Dialog dlg = new Dialog();
             dlg.Show( 
-                Localization.GetText( ID_ERROR, UserData.@global.mainLanguage ),
-                Localization.GetText( "0000-0007", UserData.@global.mainLanguage ),
-                new DialogButton( Localization.GetText( "0000-0012", UserData.@global.mainLanguage ), ()=>{
+                Localization.GetText( ID_ERROR, UserData.global.mainLanguage ),
+                Localization.GetText( "0000-0007", UserData.global.mainLanguage ),
+                new DialogButton( Localization.GetText( "0000-0012", UserData.global.mainLanguage ), ()=>{
                     dlg.Close();
                     Initialize();
                 })

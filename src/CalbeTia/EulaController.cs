@@ -86,7 +86,7 @@ namespace CalbeTia{
             );
 
             string platform = "android";
-            string url = "https://www.app-site.example/"+ Localization.LangToShort(UserData.@global.mainLanguage) + "/eula.html?appid=001&platform=" + platform;
+            string url = "https://www.app-site.example/"+ Localization.LangToShort(UserData.global.mainLanguage) + "/eula.html?appid=001&platform=" + platform;
             webViewObject.LoadURL(url);
             webViewObject.SetMargins( left, bottom, right, top );
             webViewObject.SetVisibility( true );
@@ -97,13 +97,13 @@ namespace CalbeTia{
             webViewObject.SetVisibility( false );
             Dialog dlg = new Dialog();
             dlg.Show( 
-                Localization.GetText( "0000-0010", UserData.@global.mainLanguage ),
+                Localization.GetText( "0000-0010", UserData.global.mainLanguage ),
                 string.Empty,
-                new DialogButton( Localization.GetText( "0000-0002", UserData.@global.mainLanguage ), ()=>{
+                new DialogButton( Localization.GetText( "0000-0002", UserData.global.mainLanguage ), ()=>{
                     dlg.Close();
                     webViewObject.SetVisibility( true );
                 }),
-                new DialogButton( Localization.GetText( "0000-0001", UserData.@global.mainLanguage ), ExitApp)
+                new DialogButton( Localization.GetText( "0000-0001", UserData.global.mainLanguage ), ExitApp)
             );
         }
 

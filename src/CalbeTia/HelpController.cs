@@ -41,7 +41,7 @@ namespace CalbeTia {
                 }
             );
             
-            webViewObject.LoadURL("https://www.app-site.example/" + Localization.LangToShort(UserData.@global.mainLanguage) + "/help.html");
+            webViewObject.LoadURL("https://www.app-site.example/" + Localization.LangToShort(UserData.global.mainLanguage) + "/help.html");
             webViewObject.SetMargins( left, top, right, bottom );
             webViewObject.SetVisibility( true );
         }

@@ -45,9 +45,9 @@ namespace CalbeTia {
             {
                 Dialog dlg = new Dialog();
                 dlg.Show( 
-                    Localization.GetText( "0022-0001", UserData.@global.mainLanguage ),
-                    Localization.GetText( "0000-0003", UserData.@global.mainLanguage ),
-                    new DialogButton( Localization.GetText( "0000-0008", UserData.@global.mainLanguage ), ()=>{
+                    Localization.GetText( "0022-0001", UserData.global.mainLanguage ),
+                    Localization.GetText( "0000-0003", UserData.global.mainLanguage ),
+                    new DialogButton( Localization.GetText( "0000-0008", UserData.global.mainLanguage ), ()=>{
                         dlg.Close();
                     })
                 );

@@ -35,10 +35,10 @@ namespace CalbeTia {
 
             UserData.MAIN_LANGUAGE = language;
             UserData.SUB_LANGUAGE = language == SystemLanguage.Japanese ? SystemLanguage.English : SystemLanguage.Japanese;
-            UserData.@global.mainLanguage = language;
-            UserData.@global.currentLanguage = language;
-            UserData.@global.subLanguage = language == SystemLanguage.Japanese ? SystemLanguage.English : SystemLanguage.Japanese;
-            UserDataManager.SaveGlobal( UserData.@global );
+            UserData.global.mainLanguage = language;
+            UserData.global.currentLanguage = language;
+            UserData.global.subLanguage = language == SystemLanguage.Japanese ? SystemLanguage.English : SystemLanguage.Japanese;
+            UserDataManager.SaveGlobal( UserData.global );
             SceneManager.LoadScene( "Eula" );
         }
     }

@@ -39,7 +39,7 @@ namespace CalbeTia {
         {
             setName = setName.Trim();   // スペースの場合にエラー回避
             //入れ込み処理
-            SystemLanguage language = UserData.@global.mainLanguage;
+            SystemLanguage language = UserData.global.mainLanguage;
             if( setName.Length < 2 || setName.Length > 10 )
             {
                 Dialog dlg = new Dialog();
@@ -76,8 +76,8 @@ namespace CalbeTia {
         void OnOK()
         {
             //名前を保存
-            UserData.@global.userName = setName;
-            UserDataManager.SaveGlobal( UserData.@global );
+            UserData.global.userName = setName;
+            UserDataManager.SaveGlobal( UserData.global );
             //シーン切りかえ
             if (!fromScene.Contains("Option"))
             {

@@ -45,7 +45,7 @@ namespace CalbeTia {
                 },
                 false
             );
-            webViewObject.LoadURL("https://www.app-site.example/" + Localization.LangToShort(UserData.@global.mainLanguage) + "/notice.html");
+            webViewObject.LoadURL("https://www.app-site.example/" + Localization.LangToShort(UserData.global.mainLanguage) + "/notice.html");
             webViewObject.SetMargins( 78, top, 78, bottom );
             webViewObject.SetVisibility( true );
         }
